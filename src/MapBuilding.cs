@@ -1,0 +1,13 @@
+using UnityEngine;
+using AnimationStruct;
+using EventDispatcher;
+using DataModule;
+
+
+/// <summary>
+/// Type and id only; id stays -1 until set.
+/// </summary>
+public class MapBuilding : MonoBehaviour {
+	public MapBuildingType type;
+	public int id = -1;
+}

@@ -1,0 +1,17 @@
+/**
+ * Data of a road stored locally
+ */
+
+public class RoadInfo
+{
+    /// <summary>
+    /// No field is validated here; callers keep the values consistent.
+    /// </summary>
+    public int collection_id;
+    public string city;
+    public string country;
+    public int cur_stars;
+    public int max_stars;
+    public int first_level;
+    public int last_level;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Events;
+
+/// <summary>
+/// Event carrying one long.
+/// </summary>
+public class SignalLong : UnityEvent<long> {}

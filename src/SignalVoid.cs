@@ -1,0 +1,6 @@
+using UnityEngine.Events;
+
+/// <summary>
+/// Event with no argument.
+/// </summary>
+public class SignalVoid : UnityEvent {}
