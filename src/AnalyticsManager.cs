@@ -14,7 +14,8 @@ public class AnalyticsManager
 
 	public enum LoseType {
 		NoMoves,
-		Quit
+		Quit,
+		Gold_bar
 	};
 
 	public enum RateType {

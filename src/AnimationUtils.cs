@@ -1,6 +1,4 @@
 using UnityEngine;
-using BasicAnimation;
-using DragonBones.Unity;
 
 public static class AnimationUtils
 {

@@ -46,7 +46,7 @@ public class BuyBoosterPopUp : PopUp
             return;
         }
 
-        signalBoosterClick(product);
+        signalBoosterClick.Invoke(product);
         hide();
     }
 

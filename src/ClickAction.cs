@@ -1,7 +1,5 @@
 using System;
 using Isometry;
-using UCore;
-using UCore.DeveloperTools.CustomDictionaries;
 using UnityEngine;
 
 /// <summary>
@@ -66,7 +64,7 @@ public class ClickAction : MonoBehaviour {
 		}
 		if (building != null) {
 			var actionDo = building.onClick();
-			if (actionDo == BuildingBase.AfterClickAction.Do_Nothing) return false;
+			if (actionDo == BuildingBase.AfterClickAction.DoNothing) return false;
 			return true;
 		}
 		return false;

@@ -219,7 +219,7 @@ public class DailyBonusPopUp : PopUp
 
 		foreach (DailyBonusPrize prize in prizes)
 		{
-			prize.showFlyAnimation(tween);
+			prize.showFlyAnimation(tween, 1f);
 		}
 		startButton.gameObject.SetActive(false);
         // Closing waits one second so the fly animations can play.

@@ -22,4 +22,38 @@ public class DragonBonesClip {
 				return internalClipName;
 		}
 	}
+
+	/// <summary>
+	/// The animation's length in seconds, or -1 when the file, its armature data or the named
+	/// animation is missing.
+	/// </summary>
+	public float getDuration() {
+		if (parentFile && parentFile.armatureData != null && clipName != null) {
+			DragonBones.AnimationData animationData;
+			if (parentFile.armatureData.animations.TryGetValue(clipName, out animationData))
+				return animationData.duration;
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Reads the file's data now (parsing it once), so the first play does not.
+	/// </summary>
+	public void warmUp() {
+		if (parentFile) {
+			var armatureData = parentFile.armatureData;
+		}
+	}
+
+	/// <summary>
+	/// Requires both parsed data objects, which may trigger parsing through the DragonBonesFile
+	/// getters.
+	/// </summary>
+	public static bool isValid(DragonBonesClip clip) {
+		return clip != null
+			&& clip.parentFile != null
+			&& clip.parentFile.armatureData != null
+			&& clip.parentFile.dragonBonesData != null
+			&& !string.IsNullOrEmpty(clip.clipName);
+	}
 }

@@ -47,7 +47,10 @@ public class DragonBonesFile : MonoBehaviour {
 			if (privateDragonBonesArmature == null) {
 				DragonBonesData data = dragonBonesData;
 				if (data != null && armatureId != null) {
-					privateDragonBonesArmature = data.armatures[armatureId];
+					if (data.armatures.ContainsKey(armatureId))
+						privateDragonBonesArmature = data.armatures[armatureId];
+					else
+						Debug.LogWarning("Armature missing " + armatureId);
 				}
 			}
 			return privateDragonBonesArmature;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DragonBones.Unity;
 
 public class DragonBonesTest : MonoBehaviour
 {

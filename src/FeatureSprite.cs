@@ -1,8 +1,5 @@
 using UnityEngine;
 
-#if ENABLE_DRAGON_BONES
-using DragonBones.Unity;
-#endif
 
 
 public class FeatureSprite
@@ -43,6 +40,11 @@ public class FeatureSprite
 		this.dragonBonesAnimation = dragonBonesAnimation;
 		this.sprite = sprite;
 		type = Type.DragonBonesAnimation;
+	}
+
+	public FeatureSprite(DragonBonesClip dragonBonesAnimation, bool playInfinite) : this(dragonBonesAnimation)
+	{
+		mode = playInfinite ? AnimationMode.PlayInfinite : AnimationMode.PlayClipOnce;
 	}
 	#endif
 }

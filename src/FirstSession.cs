@@ -299,7 +299,7 @@ public static class FirstSession
 	{
 		if (doneMask != null)
 		{
-			JSONArray json = JSONArray.toArray<int>(doneMask);
+			JSONArray json = JSONArray.toArray(doneMask);
 			string str = json.ToString();
 			KeyValue.writeString(STORAGE_ID, str);
 		}

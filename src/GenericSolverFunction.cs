@@ -72,7 +72,7 @@ public static class GenericSolverFunction
 
 			// Plain fruits score 1.5 each, stripes 2, bombs 2.5, super fruits 5, any other type
 			// 1.5.
-			if (type == StandartFruitType.Simple)
+			if (type == StandartFruitType.Normal)
                 result += count * FruitCreatorCreateFruit;
 			else
 				if (type == StandartFruitType.Bomb)

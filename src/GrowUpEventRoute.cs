@@ -1,4 +1,3 @@
-using Game.FrontendScene.PopUps;
 using Sources.Builder.Tutorials;
 using UnityEngine;
 

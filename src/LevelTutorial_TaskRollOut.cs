@@ -65,7 +65,7 @@ public class LevelTutorial_TaskRollOut : LevelTutorial
         tutorial_status.moveToStep(2);
         TutorialConfig tutorial_config = new TutorialConfig();
         // BottomCenter is used only here among these lessons.
-        tutorial_config.hintPosition = TutorialHintPosition.BottomCenter;
+        tutorial_config.hintPosition = TutorialHintPosition.Bottom_Center;
         tutorial_config.textBlockDesign = TutorialTextBlockDesign.WithContinueButton;
         tutorial_config.skipOnBlackOverlayClick = true;
 

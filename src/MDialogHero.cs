@@ -1,4 +1,3 @@
-using UCore.DeveloperTools.CustomDictionaries;
 using UnityEngine;
 
 public class MDialogHero : MonoBehaviour {

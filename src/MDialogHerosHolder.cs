@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UCore.DeveloperTools.CustomDictionaries;
 using UnityEngine;
 
 public class MDialogHerosHolder : MonoBehaviour {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using AnimationStruct;
-using EventDispatcher;
-using DataModule;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UCore.DeveloperTools.CustomDictionaries;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sources.Inventory;
 
 /// <summary>
 /// Animates its popup in on Start and out on hide(). Helper components are added on demand when the

@@ -4,7 +4,6 @@ using UnityEngine;
 
 #if ENABLE_DRAGON_BONES
 using DragonBones;
-using DragonBones.Unity;
 
 public class RobertWithStrongbox : MonoBehaviour
 {
@@ -48,7 +47,7 @@ public class RobertWithStrongbox : MonoBehaviour
     {
         StartCoroutine(waitAndShowCoinsText());
         StartCoroutine(playSoundSafeFallDown());
-        dragonBonesRenderer.playClip(clipLookDown, 1, callback);
+        dragonBonesRenderer.playClip(clipLookDown, 1, callback == null ? null : new UIDragonBones.CallbackVoid(callback));
         SoundManager.playEffect(SoundSafeFlying);
     }
 
@@ -91,7 +90,7 @@ public class RobertWithStrongbox : MonoBehaviour
     public void createCoinsText()
     {
         coinsText = NGUITools.AddChild(gameObject, coinsTextPrefab);
-        Transform label = coinsText.transform;
+        UnityEngine.Transform label = coinsText.transform;
         Vector3 pos = label.localPosition;
         pos.x = -27;
         pos.y = -0.282f * dragonBonesRenderer.height;

@@ -50,7 +50,7 @@ public class StarsPopUp : MonoBehaviour
     }
   }
   
-  public static void create(GameScene parent, CallbackVoid onClose, Callback<MessagePopUp> callback = null)
+  public static void create(GameScene parent, CallbackVoid onClose, PopUp.Callback<MessagePopUp> callback = null)
   {
     MessagePopUp.Params p = new MessagePopUp.Params();
     // Closing and pressing the button share one callback. Either way the funnel is logged and

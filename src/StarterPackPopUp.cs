@@ -1,4 +1,3 @@
-using Stores.Records;
 using System.Collections.Generic;
 using UnityEngine;
 using Sources.DeveloperTools.StateLayout;

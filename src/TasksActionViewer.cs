@@ -71,14 +71,14 @@ public class TasksActionViewer : MonoBehaviour
 
     void onTasksStarted()
     {
-        signalOnTaskStarted();
+        signalOnTaskStarted.Invoke();
         worldRenderer.heroesController.pauseHeroesAnimations();
         floatingDialogViewer.stopDialogs();
     }
 
     void onTasksFinished()
     {
-        signalOnTaskFinished();
+        signalOnTaskFinished.Invoke();
         worldRenderer.heroesController.resumeHeroesAnimations();
     }
 

@@ -1,9 +1,4 @@
 using System;
-using Mat.Utils;
-using SharedCode.Wallet;
-using SharedLib;
-using Tasks;
-using Core;
 
 public class TimerInfo
 {

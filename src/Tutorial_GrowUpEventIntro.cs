@@ -57,7 +57,7 @@ public class Tutorial_GrowUpEventIntro
         input.setCameraPosition(getCameraPosition(), false);
         TutorialConfig config = new TutorialConfig
         {
-            hintPosition = TutorialHintPosition.BottomCenter,
+            hintPosition = TutorialHintPosition.Bottom_Center,
             textBlockDesign = TutorialTextBlockDesign.NoContinueButton,
             tutorialArrow = new TutorialArrowConfig()
             {

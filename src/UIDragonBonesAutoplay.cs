@@ -1,5 +1,4 @@
 using UnityEngine;
-using DragonBones.Unity;
 
 [AddComponentMenu("UI/DragonBones Autoplay")]
 

@@ -219,7 +219,7 @@ public class WalkController : MonoBehaviour {
             markTraceAsActive(trace.track);
             walkCallback = callback;
             _walkingTo = new WalkRoute(target, trace, action);
-            signalOnWalkStart();
+            signalOnWalkStart.Invoke();
         } else if (callback != null) {
             callback(false);
         }
@@ -262,7 +262,7 @@ public class WalkController : MonoBehaviour {
             markTraceAsActive(trace.track);
             walkCallback = callback;
             _walkingTo = new WalkRoute(null, trace, action);
-            signalOnWalkStart();
+            signalOnWalkStart.Invoke();
         } else if (callback != null) {
             callback(false);
         }

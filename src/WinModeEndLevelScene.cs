@@ -38,7 +38,7 @@ public class WinModeEndLevelScene : MonoBehaviour {
 	public BlackOverlay blackOverlay;
 
 	public AudioClip soundWinMode;
-	public DragonBones.Unity.DragonBonesClip starsClip;
+	public DragonBonesClip starsClip;
 
 	public Sources.Economics.Coins.UI.CoinsFlyAnimation coinsFlyAnimation;
 

@@ -110,7 +110,7 @@ public class WorldButterflies {
 	}
 	
 	private GameObject butterflyPrefab() {
-		UCore.DeveloperTools.CustomDictionaries.PrefabDictionaryGameObject dict = MapConfig.Instance.heroes;
+		PrefabDictionaryGameObject dict = MapConfig.Instance.heroes;
 		if (!dict.dictionary.ContainsKey(BUTTERFLY_ID)) {
 			Debug.LogError("Butterfly id is wrong");
 			return null;

@@ -1,6 +1,5 @@
 using System;
 using Isometry;
-using UCore.DeveloperTools.CustomDictionaries;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System;
-using Core.Coroutine;
 using UnityEngine;
 
 namespace Sources.common.analytics.Levels {

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback told whether the operation succeeded.
+/// </summary>
+public delegate void CallbackSuccess(bool success);

@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine's coroutine types: Coroutine, the yield instructions and AsyncOperation; the engine loop (EngineLoop) resumes them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour owner;
+		internal readonly IEnumerator routine;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object waitingFor;
+		internal int yieldFrame;
+		internal float yieldTime;
+		internal float yieldRealtime;
+		internal bool done;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			this.owner = owner;
+			this.routine = routine;
+			stack.Push(routine);
+		}
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+
+		public object Current => null;
+
+		public bool MoveNext()
+		{
+			return keepWaiting;
+		}
+
+		public virtual void Reset()
+		{
+		}
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		readonly float until;
+
+		public float waitTime { get; set; }
+
+		public WaitForSecondsRealtime(float time)
+		{
+			waitTime = time;
+			until = Time.realtimeSinceStartup + time;
+		}
+
+		public override bool keepWaiting => Time.realtimeSinceStartup < until;
+	}
+
+	public class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+
+		public WaitUntil(Func<bool> predicate)
+		{
+			this.predicate = predicate;
+		}
+
+		public override bool keepWaiting => !predicate();
+	}
+
+	public class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+
+		public WaitWhile(Func<bool> predicate)
+		{
+			this.predicate = predicate;
+		}
+
+		public override bool keepWaiting => predicate();
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		bool finished;
+
+		public bool isDone => finished;
+		public float progress => finished ? 1f : 0f;
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+
+		public event Action<AsyncOperation> completed;
+
+		internal void Complete()
+		{
+			finished = true;
+			completed?.Invoke(this);
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+}

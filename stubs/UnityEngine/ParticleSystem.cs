@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine's ParticleSystem: holds its main settings and whether it plays; no particles are simulated.
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public struct MainModule
+		{
+			readonly ParticleSystem system;
+
+			internal MainModule(ParticleSystem system)
+			{
+				this.system = system;
+			}
+
+			public float duration
+			{
+				get { return system.durationValue; }
+				set { system.durationValue = value; }
+			}
+
+			public bool loop
+			{
+				get { return system.loopValue; }
+				set { system.loopValue = value; }
+			}
+		}
+
+		float durationValue = 5f;
+		bool loopValue = true;
+
+		public MainModule main => new MainModule(this);
+		public float startLifetime { get; set; } = 5f;
+		public bool isPlaying { get; private set; }
+
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
+		public void Clear()
+		{
+		}
+	}
+}
