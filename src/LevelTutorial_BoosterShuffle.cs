@@ -54,7 +54,8 @@ public class LevelTutorial_BoosterShuffle : LevelTutorial
 
         Vector2 booster_button_position = getCenterPosition(level_scene.panel.boosterPanel.getBoosterButton(BoosterID).gameObject);
 
-        Tutorial tutorial = createCircleOverlay(booster_button_position, 65, Translation._("I have another booster for you. You can shuffle the fruits on the table anytime."), TutorialHintPosition.Center, false, 60.0f, false, true, 135, 100, booster_button_position + new Vector2(-80, 80), false);
+        Tutorial tutorial = createCircleOverlay(Translation._("I have another booster for you. You can shuffle the fruits on the table anytime."), CircleConfig.createOval(booster_button_position, new Vector2(60, 65)),
+            new TutorialConfig { hintPosition = TutorialHintPosition.Center, textBlockDesign = TutorialTextBlockDesign.NoContinueButton, tutorialArrow = new TutorialArrowConfig { arrowAngle = 135, arrowSize = 100, arrowPosition = booster_button_position + new Vector2(-80, 80) } });
 
         this.level_scene._animation.setHintInfo(null);
         // An empty list leaves no swipe points allowed while the overlay is shown.

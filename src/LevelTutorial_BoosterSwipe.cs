@@ -84,7 +84,8 @@ public class LevelTutorial_BoosterSwipe : LevelTutorial
 
         Vector2 booster_button_position = getCenterPosition(level_scene.panel.boosterPanel.getBoosterButton(BoosterID).gameObject);
 
-        Tutorial tutorial = createCircleOverlay(booster_button_position, 65, Translation._("When the level is complicated, you can use the Swipe Booster. Click on this button to activate it."), TutorialHintPosition.Center, false, 60.0f, true, true, 135, 100, booster_button_position + new Vector2(-80, 80), false);
+        Tutorial tutorial = createCircleOverlay(Translation._("When the level is complicated, you can use the Swipe Booster. Click on this button to activate it."), CircleConfig.createOval(booster_button_position, new Vector2(60, 65)),
+            new TutorialConfig { hintPosition = TutorialHintPosition.Center, textBlockDesign = TutorialTextBlockDesign.NoContinueButton, tutorialArrow = new TutorialArrowConfig { arrowAngle = 135, arrowSize = 100, arrowPosition = booster_button_position + new Vector2(-80, 80) } });
 
         this.level_scene._animation.setHintInfo(null);
         this.level_scene.user_input.setOnlySwipePoints(new List<Point>());
@@ -117,7 +118,7 @@ public class LevelTutorial_BoosterSwipe : LevelTutorial
 
         string text = ProductId.getBoosterInfo(Booster.Swipe).usageDescription;
         Tutorial tutorial = createMoveOverlay(text + " " + Translation._("Let's choose this cell!"), 
-                                               false, move, true, TutorialHintPosition.Bottom, true, -45.0f, 100, getPointPosition(apply_point) + new Vector2(65, -65));
+                                               move, new TutorialConfig { hintPosition = TutorialHintPosition.Bottom, textBlockDesign = TutorialTextBlockDesign.NoContinueButton, tutorialArrow = new TutorialArrowConfig { arrowAngle = -45.0f, arrowSize = 100, arrowPosition = getPointPosition(apply_point) + new Vector2(65, -65) } });
 
         tutorial.signalSkipTutorialClick.AddListener(skip);
         tutorial.signalContinueTutorialClick.AddListener(skip);
@@ -139,7 +140,7 @@ public class LevelTutorial_BoosterSwipe : LevelTutorial
         GameMove move = new GameMove(apply_point, apply_point, null);
 
         Tutorial tutorial = createMoveOverlay(Translation._("Then you should decide where to put the chosen fruit. You can choose only the nearby cell. Let's put this fruit here."), 
-                                               false, move, true, TutorialHintPosition.Bottom, true, -45.0f, 100, getPointPosition(apply_point) + new Vector2(65, -65));
+                                               move, new TutorialConfig { hintPosition = TutorialHintPosition.Bottom, textBlockDesign = TutorialTextBlockDesign.NoContinueButton, tutorialArrow = new TutorialArrowConfig { arrowAngle = -45.0f, arrowSize = 100, arrowPosition = getPointPosition(apply_point) + new Vector2(65, -65) } });
 
         tutorial.signalSkipTutorialClick.AddListener(skip);
         tutorial.signalContinueTutorialClick.AddListener(skip);
@@ -155,7 +156,7 @@ public class LevelTutorial_BoosterSwipe : LevelTutorial
         // a detonation.
         GameMove move = new GameMove(new Point(6, 6), new Point(6, 5), new List<Point>() { new Point(5, 5), new Point(7, 5) }, false, true);
         Tutorial tutorial = createMoveOverlay(Translation._("Look! The Booster helped us. Now we can combine these fruits to create a detonation!"), 
-                                               false, move, true, TutorialHintPosition.Bottom, false);
+                                               move, new TutorialConfig { hintPosition = TutorialHintPosition.Bottom, textBlockDesign = TutorialTextBlockDesign.NoContinueButton });
 
         tutorial.signalSkipTutorialClick.AddListener(skip);
         tutorial.signalContinueTutorialClick.AddListener(skip);

@@ -43,7 +43,7 @@ public class LevelTutorial_TaskCake : LevelTutorial
         GameMove move = new GameMove(new Point(2, 6), new Point(2, 5), new List<Point>() { new Point(1, 5), new Point(3, 5) },
                                        false, true, new List<Point>() { new Point(1, 4), new Point(2, 4), new Point(3, 4) });
         Tutorial tutorial = createMoveOverlay(Translation._("We need a ship for our trip! Let's collect all the ships!"), 
-                                               false, move, true, TutorialHintPosition.Bottom, false);
+                                               move, new TutorialConfig { hintPosition = TutorialHintPosition.Bottom, textBlockDesign = TutorialTextBlockDesign.NoContinueButton });
 
         tutorial.signalSkipTutorialClick.AddListener(skip);
         tutorial.signalContinueTutorialClick.AddListener(skip);

@@ -43,7 +43,7 @@ public class LevelTutorial_TaskHoneyBear : LevelTutorial
         GameMove move = new GameMove(new Point(2, 5), new Point(2, 4), new List<Point>() { new Point(0, 4), new Point(1, 4) },
                                        false, true, new List<Point>() { new Point(0, 3) });
         Tutorial tutorial = createMoveOverlay(Translation._("The Panda-mom has lost her small pandas. Help to find them."), 
-                                               false, move, true, TutorialHintPosition.Bottom, false);
+                                               move, new TutorialConfig { hintPosition = TutorialHintPosition.Bottom, textBlockDesign = TutorialTextBlockDesign.NoContinueButton });
 
         tutorial.signalSkipTutorialClick.AddListener(skip);
         tutorial.signalContinueTutorialClick.AddListener(skip);

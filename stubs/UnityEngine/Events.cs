@@ -54,4 +54,15 @@ namespace UnityEngine.Events
 			foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
 		}
 	}
+
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) => Add(call);
+		public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+
+		public void Invoke(T0 arg0, T1 arg1)
+		{
+			foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+		}
+	}
 }

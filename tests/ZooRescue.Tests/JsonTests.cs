@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Xunit;
 
+// The engine stand-in, the game's singletons and the backend's ports are shared by every test.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class JsonTests
 {
 	[Fact]

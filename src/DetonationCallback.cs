@@ -1,0 +1,1 @@
+public delegate void DetonationCallback(Point point, FigureDetonation info, int delay);

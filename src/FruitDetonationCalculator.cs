@@ -1,0 +1,1 @@
+public delegate FruitDetonationResult FruitDetonationCalculator(int delay, FigureDetonation info, Point point, Cell cell, bool is_neighboor, CellDetonationAnimationArguments animationArguments = null);

@@ -1,0 +1,1 @@
+public delegate LayerDetonationResult LayerDetonationCalculator(int delay, FigureDetonation info, Point point, Cell cell, bool is_neighboor, CellDetonationAnimationArguments animationArguments = null);

@@ -1,0 +1,1 @@
+public delegate bool SwipeComboProcessor(SwipeInfo info, bool detonate);

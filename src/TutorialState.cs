@@ -1,0 +1,8 @@
+/// <summary>
+/// How a tutorial ended.
+/// </summary>
+public enum TutorialState
+{
+	Passed,
+	Skipped
+}

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start's loading chain (ApiAuth.startAuth, as LoadGame runs it from the Launcher), with a
+/// probe in place of the first scene that records who is signed in when the chain reaches it.
+/// </summary>
+public class StartTests
+{
+	private class Probe
+	{
+		public bool reached;
+		public Player player;
+		public bool online;
+	}
+
+	private static Probe runStart()
+	{
+		EngineLoop.Reset();
+		EngineLoop.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		EngineLoop.PersistentDataPath = Directory.CreateTempSubdirectory("zoo-start-").FullName;
+		KeyValue.setPrefix(GameConfig.GameId);
+
+		Probe probe = new Probe();
+		LoadingTask firstScene = LoadingTaskSimple.create(delegate (CallbackVoid done)
+		{
+			probe.reached = true;
+			probe.player = Api.Instance.currentPlayer;
+			probe.online = ApiOnline.isOnline;
+			done();
+		});
+		ApiAuth.Instance.startAuth(null, firstScene, () => { });
+
+		for (int frame = 0; frame < 3000 && !probe.reached; frame++)
+		{
+			EngineLoop.RunFrame();
+			Thread.Sleep(2);
+		}
+		return probe;
+	}
+
+	[Fact]
+	public void StartSignsInOnTheServerAndReachesTheFirstScene()
+	{
+		Backend.Server server = Backend.Server.start();
+		try
+		{
+			Probe probe = runStart();
+
+			Assert.True(probe.reached);
+			Assert.True(probe.online);
+			Assert.False(string.IsNullOrEmpty(probe.player.playerId));
+			Assert.False(ApiOnline.isOfflinePlayerId(probe.player.playerId));
+			Assert.NotNull(server.getPlayer(probe.player.playerId));
+		}
+		finally
+		{
+			server.stop();
+		}
+	}
+
+	[Fact]
+	public void StartGoesOfflineWhenTheServerDoesNotAnswer()
+	{
+		Probe probe = runStart();
+
+		Assert.True(probe.reached);
+		Assert.False(probe.online);
+		Assert.True(ApiOnline.isOfflinePlayerId(probe.player.playerId));
+	}
+}
