@@ -36,7 +36,6 @@ public class ApiPendingActions
 	/// </summary>
 	public void init()
 	{
-		registerActionTypes();
 		getHolder();
 		planDelivery(0f);
 	}

@@ -4,38 +4,7 @@
 /// </summary>
 public class BeeHoneyFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "BeeHoney";
-
-	const string LEVEL_INFO_FIELD = "beeHoney";
-
-	public static readonly int ZIndex = 130;
-
-	public BeeHoneyFeature() : base(getConfig())
+	public BeeHoneyFeature() : base(createConfig("BeeHoney", "beeHoney", 130, LayerInfo.bottom(), algorithmCreator: c => new BeeHoneyAlgorithmExtension(c)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			algorithmCreator = createExtension,
-			removeScore = 20
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new BeeHoneyAlgorithmExtension(config);
 	}
 }

@@ -4,34 +4,7 @@
 /// </summary>
 public class BetonFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Beton";
-
-	const string LEVEL_INFO_FIELD = "beton";
-
-	public static readonly int ZIndex = 600;
-
-	public BetonFeature() : base(getConfig())
+	public BetonFeature() : base(createConfig("Beton", "beton", 600, LayerInfo.top(false, true), TaskTypesConfig.Beton))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Beton),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

@@ -4,33 +4,7 @@
 /// </summary>
 public class BlackShellFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "BlackShell";
-
-	const string LEVEL_INFO_FIELD = "blackShell";
-
-	public static readonly int ZIndex = 620;
-
-	public BlackShellFeature() : base(getConfig())
+	public BlackShellFeature() : base(createConfig("BlackShell", "blackShell", 620, LayerInfo.top(false, false), TaskTypesConfig.Shell))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Shell),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

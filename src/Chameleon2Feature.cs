@@ -1,35 +1,9 @@
 /// <summary>
-/// A chameleon: a piece of a random colour of the level that matches like a fruit and counts for
-/// the Chameleon aim when taken off; every 2 moves it takes the next colour of the level.
+/// Chameleons that take the next colour of the level every 2 moves (ChameleonAlgorithmExtension).
 /// </summary>
 public class Chameleon2Feature : StandartFruits
 {
-	public const string FEATURE_NAME = "Chameleon2";
-
-	const string LEVEL_INFO_FIELD = "chameleon2";
-
-	public static readonly int ZIndex = 510;
-
-	public Chameleon2Feature() : base(getConfig())
+	public Chameleon2Feature() : base(ChameleonAlgorithmExtension.getConfig(2))
 	{
-	}
-
-	static StandartFruits.Config getConfig()
-	{
-		return new StandartFruits.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Chameleon),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			color = Fruit.NoColor,
-			counter = 2,
-			algorithmCreator = createExtension
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartFruits.Config config)
-	{
-		return new ChameleonAlgorithmExtension(config);
 	}
 }

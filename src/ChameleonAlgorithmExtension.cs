@@ -7,6 +7,25 @@ using System.Collections.Generic;
 /// </summary>
 public class ChameleonAlgorithmExtension : Fruits_AlgorithmExtension
 {
+	/// <summary>
+	/// The Config of the chameleons that change colour every counter moves (Chameleon1Feature to
+	/// Chameleon3Feature): a piece of a random colour of the level that matches like a fruit and
+	/// counts for the Chameleon aim when taken off.
+	/// </summary>
+	public static StandartFruits.Config getConfig(int counter)
+	{
+		return new StandartFruits.Config()
+		{
+			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Chameleon),
+			featureName = "Chameleon" + counter,
+			levelInfoField = "chameleon" + counter,
+			drawOrder = 510,
+			color = Fruit.NoColor,
+			counter = counter,
+			algorithmCreator = c => new ChameleonAlgorithmExtension(c)
+		};
+	}
+
 	public ChameleonAlgorithmExtension(StandartFruits.Config config) : base(config)
 	{
 	}

@@ -5,41 +5,8 @@
 /// </summary>
 public class ChocolateFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Chocolate";
-
-	const string LEVEL_INFO_FIELD = "chocolate";
-
-	public static readonly int ZIndex = 630;
-
-	public ChocolateFeature() : base(getConfig())
+	public ChocolateFeature() : base(createConfig("Chocolate", "chocolate", 630, LayerInfo.top(false, true), TaskTypesConfig.Chocolate, c => new ChocolateAlgorithmExtension(c)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Chocolate),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			algorithmCreator = createExtension,
-			removeScore = 20
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new ChocolateAlgorithmExtension(config);
 	}
 
 	/// <summary>

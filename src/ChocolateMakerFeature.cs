@@ -6,32 +6,7 @@ public class ChocolateMakerFeature : StandartLayers
 {
 	public const string FEATURE_NAME = "ChocolateMaker";
 
-	const string LEVEL_INFO_FIELD = "chocolateMaker";
-
-	public static readonly int ZIndex = 640;
-
-	public ChocolateMakerFeature() : base(getConfig())
+	public ChocolateMakerFeature() : base(createConfig(FEATURE_NAME, "chocolateMaker", 640, LayerInfo.top(false, false), noDetonation: true))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			noDetonation = true,
-			removeScore = 0
-		};
 	}
 }

@@ -4,34 +4,7 @@
 /// </summary>
 public class Collect2Feature : StandartLayers
 {
-	public const string FEATURE_NAME = "Collect2";
-
-	const string LEVEL_INFO_FIELD = "collect2";
-
-	public static readonly int ZIndex = 690;
-
-	public Collect2Feature() : base(getConfig())
+	public Collect2Feature() : base(createConfig("Collect2", "collect2", 690, LayerInfo.top(false, true), TaskTypesConfig.Collect2))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Collect2),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

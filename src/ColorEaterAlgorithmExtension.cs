@@ -12,6 +12,14 @@ public class ColorEaterAlgorithmExtension : Layers_AlgorithmExtension
 	readonly int color;
 	List<ColorEaterPointInfo> eaters = new List<ColorEaterPointInfo>();
 
+	/// <summary>
+	/// The Config of the hungry animals of one colour (ColorEater1 to ColorEater6).
+	/// </summary>
+	public static StandartLayers.Config getConfig(int color)
+	{
+		return StandartLayers.createConfig("ColorEater" + color, "colorEater" + color, 750, LayerInfo.top(false, true), TaskTypesConfig.ColorEater, c => new ColorEaterAlgorithmExtension(c, color));
+	}
+
 	public ColorEaterAlgorithmExtension(StandartLayers.Config config, int color) : base(config)
 	{
 		this.color = color;

@@ -27,26 +27,6 @@ public class FeatureManager
 	/// </summary>
 	public void addFeature(Match3Feature feature)
 	{
-		lock (features)
-		{
-			addFeatureLocked(feature);
-		}
-	}
-
-	/// <summary>
-	/// A copy of the registered features, safe to go through while another thread (a test)
-	/// registers them again.
-	/// </summary>
-	public List<Match3Feature> getFeatures()
-	{
-		lock (features)
-		{
-			return new List<Match3Feature>(features);
-		}
-	}
-
-	void addFeatureLocked(Match3Feature feature)
-	{
 		int index = features.FindIndex(f => f.GetType() == feature.GetType());
 		if (index >= 0)
 			features[index] = feature;
@@ -57,7 +37,7 @@ public class FeatureManager
 
 	public T getFeature<T>() where T : Match3Feature
 	{
-		foreach (Match3Feature f in getFeatures())
+		foreach (Match3Feature f in features)
 		{
 			if (f is T)
 				return (T)f;
@@ -71,14 +51,6 @@ public class FeatureManager
 	/// </summary>
 	public AimInfo registerTaskType(AimInfo info)
 	{
-		lock (taskTypes)
-		{
-			return registerTaskTypeLocked(info);
-		}
-	}
-
-	AimInfo registerTaskTypeLocked(AimInfo info)
-	{
 		AimInfo existing;
 		if (taskTypes.TryGetValue(info.name, out existing))
 			return existing;
@@ -90,11 +62,8 @@ public class FeatureManager
 	public AimInfo getTaskTypeByName(string name)
 	{
 		AimInfo info = null;
-		lock (taskTypes)
-		{
-			if (name != null)
-				taskTypes.TryGetValue(name, out info);
-		}
+		if (name != null)
+			taskTypes.TryGetValue(name, out info);
 		return info;
 	}
 }

@@ -5,39 +5,7 @@
 /// </summary>
 public class FindUnderBigFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "FindUnderBig";
-
-	const string LEVEL_INFO_FIELD = "findUnderBig";
-
-	public static readonly int ZIndex = 145;
-
-	public FindUnderBigFeature() : base(getConfig())
+	public FindUnderBigFeature() : base(createConfig("FindUnderBig", "findUnderBig", 145, LayerInfo.bottom(), TaskTypesConfig.FindUnderBig, c => new FindUnderAlgorithmExtension(c, true), noDetonation: true))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.FindUnderBig),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			noDetonation = true,
-			algorithmCreator = createExtension,
-			removeScore = 0
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new FindUnderAlgorithmExtension(config, true);
 	}
 }

@@ -4,39 +4,7 @@
 /// </summary>
 public class FindUnderFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "FindUnder";
-
-	const string LEVEL_INFO_FIELD = "findUnder";
-
-	public static readonly int ZIndex = 140;
-
-	public FindUnderFeature() : base(getConfig())
+	public FindUnderFeature() : base(createConfig("FindUnder", "findUnder", 140, LayerInfo.bottom(), TaskTypesConfig.FindUnder, c => new FindUnderAlgorithmExtension(c, false), noDetonation: true))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.FindUnder),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			noDetonation = true,
-			algorithmCreator = createExtension,
-			removeScore = 0
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new FindUnderAlgorithmExtension(config, false);
 	}
 }

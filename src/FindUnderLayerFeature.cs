@@ -5,30 +5,7 @@ public class FindUnderLayerFeature : StandartLayers
 {
 	public const string FEATURE_NAME = "FindUnderLayer";
 
-	const string LEVEL_INFO_FIELD = "findUnderLayer";
-
-	public static readonly int ZIndex = 150;
-
-	public FindUnderLayerFeature() : base(getConfig())
+	public FindUnderLayerFeature() : base(createConfig(FEATURE_NAME, "findUnderLayer", 150, LayerInfo.bottom()))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

@@ -1,44 +1,9 @@
 /// <summary>
-/// A basket growing fruits of colour 2: every third match or blast next to it grows a new fruit
-/// of that colour on a neighbouring cell ("Collect fruits 3 times near to create new
-/// strawberry"). It is never broken.
+/// Baskets growing fruits of colour 2 (FruitCreatorAlgorithmExtension).
 /// </summary>
 public class FruitCreator2Feature : StandartLayers
 {
-	public const string FEATURE_NAME = "FruitCreator2";
-
-	const string LEVEL_INFO_FIELD = "fruitCreator2";
-
-	public static readonly int ZIndex = 720;
-
-	public FruitCreator2Feature() : base(getConfig())
+	public FruitCreator2Feature() : base(FruitCreatorAlgorithmExtension.getConfig(2))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			algorithmCreator = createExtension,
-			removeScore = 20
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new FruitCreatorAlgorithmExtension(config, 2);
 	}
 }

@@ -13,6 +13,16 @@ public class FruitCreatorAlgorithmExtension : Layers_AlgorithmExtension
 	readonly int color;
 	readonly List<Point> grown = new List<Point>();
 
+	/// <summary>
+	/// The Config of the baskets of one colour (FruitCreator2Feature, FruitCreator5Feature,
+	/// FruitCreator6Feature): every third match or blast next to one grows a fruit ("Collect fruits
+	/// 3 times near to create new strawberry"). A basket is never broken.
+	/// </summary>
+	public static StandartLayers.Config getConfig(int color)
+	{
+		return StandartLayers.createConfig("FruitCreator" + color, "fruitCreator" + color, 720, LayerInfo.top(false, true), algorithmCreator: c => new FruitCreatorAlgorithmExtension(c, color));
+	}
+
 	public FruitCreatorAlgorithmExtension(StandartLayers.Config config, int color) : base(config)
 	{
 		this.color = color;

@@ -4,33 +4,7 @@
 /// </summary>
 public class GrateFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Grate";
-
-	const string LEVEL_INFO_FIELD = "grate";
-
-	public static readonly int ZIndex = 650;
-
-	public GrateFeature() : base(getConfig())
+	public GrateFeature() : base(createConfig("Grate", "grate", 650, LayerInfo.top(true, false)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = true,
-			blockMovement = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

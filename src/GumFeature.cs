@@ -4,34 +4,7 @@
 /// </summary>
 public class GumFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Gum";
-
-	const string LEVEL_INFO_FIELD = "gum";
-
-	public static readonly int ZIndex = 660;
-
-	public GumFeature() : base(getConfig())
+	public GumFeature() : base(createConfig("Gum", "gum", 660, LayerInfo.top(true, true)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = true,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

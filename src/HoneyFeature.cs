@@ -6,31 +6,8 @@ public class HoneyFeature : StandartLayers
 {
 	public const string FEATURE_NAME = "Honey";
 
-	const string LEVEL_INFO_FIELD = "honey";
-
-	public static readonly int ZIndex = 120;
-
-	public HoneyFeature() : base(getConfig())
+	public HoneyFeature() : base(createConfig(FEATURE_NAME, "honey", 120, LayerInfo.bottom(), TaskTypesConfig.Honey))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Honey),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 
 	/// <summary>

@@ -4,32 +4,7 @@
 /// </summary>
 public class JellyFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Jelly";
-
-	const string LEVEL_INFO_FIELD = "jelly";
-
-	public static readonly int ZIndex = 100;
-
-	public JellyFeature() : base(getConfig())
+	public JellyFeature() : base(createConfig("Jelly", "jelly", 100, LayerInfo.bottom(), TaskTypesConfig.Jelly))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = FeatureManager.Instance.getTaskTypeByName(TaskTypesConfig.Jelly),
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

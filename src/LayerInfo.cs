@@ -23,27 +23,36 @@ public class LayerInfo
 	public float solverScoreCreate;
 	public float solverScoreRemove = 1f;
 
+	/// <summary>
+	/// A top layer that holds its cell's fruit in place: over a fruit (allowFruitBelow) or filling
+	/// the cell; allowNeigboorDetonation lets matches and blasts beside it hit it.
+	/// </summary>
+	public static LayerInfo top(bool allowFruitBelow, bool allowNeigboorDetonation)
+	{
+		return new LayerInfo() { isTopLayer = true, allowFruitBelow = allowFruitBelow, blockMovement = true, allowNeigboorDetonation = allowNeigboorDetonation };
+	}
+
+	/// <summary>
+	/// A bottom layer, under the fruit.
+	/// </summary>
+	public static LayerInfo bottom()
+	{
+		return new LayerInfo() { isBottomLayer = true };
+	}
+
 	static readonly Dictionary<int, LayerInfo> registered = new Dictionary<int, LayerInfo>();
 
 	public static void register(LayerInfo info)
 	{
-		lock (registered)
-		{
-			if (info.layerId == 0)
-			{
-				info.layerId = registered.Count + 1;
-			}
-			registered[info.layerId] = info;
-		}
+		if (info.layerId == 0)
+			info.layerId = registered.Count + 1;
+		registered[info.layerId] = info;
 	}
 
 	public static LayerInfo getById(int layerId)
 	{
 		LayerInfo info;
-		lock (registered)
-		{
-			registered.TryGetValue(layerId, out info);
-		}
+		registered.TryGetValue(layerId, out info);
 		return info;
 	}
 }

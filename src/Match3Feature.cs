@@ -23,4 +23,23 @@ public class Match3Feature
 	{
 		return null;
 	}
+
+	/// <summary>
+	/// Whether the level has the field or an aim of the kind: the test of the features made of one
+	/// kind of layer or piece (StandartLayers, StandartFruits).
+	/// </summary>
+	protected static bool hasFieldOrAim(LevelInfo level, string levelInfoField, AimInfo aimInfo)
+	{
+		if (level.hasField(levelInfoField))
+			return true;
+		if (aimInfo != null)
+		{
+			foreach (AimPart part in level.tasks.aimParts)
+			{
+				if (part.aimInfo == aimInfo)
+					return true;
+			}
+		}
+		return false;
+	}
 }

@@ -12,6 +12,25 @@ public class MoveDownAlgorithmExtension : Fruits_AlgorithmExtension
 
 	int exitLayerId;
 
+	/// <summary>
+	/// The Config of the animals of one kind (MoveDown1Feature, MoveDown2Feature), each arriving
+	/// counting for the aim of that kind. They have no colour, so they never match and no blast
+	/// takes them; swaps and falls bring them down.
+	/// </summary>
+	public static StandartFruits.Config getConfig(int kind)
+	{
+		return new StandartFruits.Config()
+		{
+			aimInfo = FeatureManager.Instance.getTaskTypeByName(kind == 1 ? TaskTypesConfig.MoveDown1 : TaskTypesConfig.MoveDown2),
+			featureName = "MoveDown" + kind,
+			levelInfoField = "moveDown" + kind,
+			drawOrder = 500 + kind,
+			color = StandartFruitColor.Green,
+			removedByDetonation = false,
+			algorithmCreator = c => new MoveDownAlgorithmExtension(c)
+		};
+	}
+
 	public MoveDownAlgorithmExtension(StandartFruits.Config config) : base(config)
 	{
 	}

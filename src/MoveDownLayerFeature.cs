@@ -6,31 +6,7 @@ public class MoveDownLayerFeature : StandartLayers
 {
 	public const string FEATURE_NAME = "MoveDownLayer";
 
-	const string LEVEL_INFO_FIELD = "moveDownLayer";
-
-	public static readonly int ZIndex = 160;
-
-	public MoveDownLayerFeature() : base(getConfig())
+	public MoveDownLayerFeature() : base(createConfig(FEATURE_NAME, "moveDownLayer", 160, LayerInfo.bottom(), noDetonation: true))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			noDetonation = true,
-			removeScore = 0
-		};
 	}
 }

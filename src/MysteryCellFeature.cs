@@ -4,40 +4,7 @@
 /// </summary>
 public class MysteryCellFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "MysteryCell";
-
-	const string LEVEL_INFO_FIELD = "mysteryCell";
-
-	public static readonly int ZIndex = 700;
-
-	public MysteryCellFeature() : base(getConfig())
+	public MysteryCellFeature() : base(createConfig("MysteryCell", "mysteryCell", 700, LayerInfo.top(true, true), algorithmCreator: c => new MysteryCellAlgorithmExtension(c)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = true,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			algorithmCreator = createExtension,
-			removeScore = 20
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartLayers.Config config)
-	{
-		return new MysteryCellAlgorithmExtension(config);
 	}
 }

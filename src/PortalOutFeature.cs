@@ -4,33 +4,7 @@
 /// </summary>
 public class PortalOutFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "PortalOut";
-
-	const string LEVEL_INFO_FIELD = "portalOut";
-
-	public static readonly int ZIndex = 180;
-
-	public PortalOutFeature() : base(getConfig())
+	public PortalOutFeature() : base(createConfig("PortalOut", "portalOut", 180, LayerInfo.bottom(), noDetonation: true))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isBottomLayer = true,
-			allowFruitBelow = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			noDetonation = true,
-			removeScore = 0
-		};
 	}
 }

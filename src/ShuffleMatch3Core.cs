@@ -58,7 +58,7 @@ public class ShuffleMatch3Core : AlgorithmExtension
 	public static ShuffleMatch3Core createGame(LevelInfo level, List<Booster> startingBoosters)
 	{
 		Algorithm algorithm = new Algorithm(level);
-		foreach (Match3Feature feature in FeatureManager.Instance.getFeatures())
+		foreach (Match3Feature feature in FeatureManager.Instance.features)
 		{
 			if (!feature.isUsedByLevel(level))
 				continue;

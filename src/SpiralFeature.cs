@@ -3,34 +3,7 @@
 /// </summary>
 public class SpiralFeature : StandartLayers
 {
-	public const string FEATURE_NAME = "Spiral";
-
-	const string LEVEL_INFO_FIELD = "spiral";
-
-	public static readonly int ZIndex = 670;
-
-	public SpiralFeature() : base(getConfig())
+	public SpiralFeature() : base(createConfig("Spiral", "spiral", 670, LayerInfo.top(false, true)))
 	{
-	}
-
-	static StandartLayers.Config getConfig()
-	{
-		LayerInfo layerInfo = new LayerInfo()
-		{
-			isTopLayer = true,
-			allowFruitBelow = false,
-			blockMovement = true,
-			allowNeigboorDetonation = true
-		};
-
-		return new StandartLayers.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			layerInfo = layerInfo,
-			removeScore = 20
-		};
 	}
 }

@@ -58,31 +58,18 @@ public class StandartFruits : Match3Feature
 
 	public override void init()
 	{
-		lock (fruitTypes)
+		int type;
+		if (!fruitTypes.TryGetValue(config.featureName, out type))
 		{
-			int type;
-			if (!fruitTypes.TryGetValue(config.featureName, out type))
-			{
-				type = FirstFruitType + fruitTypes.Count;
-				fruitTypes[config.featureName] = type;
-			}
-			config.fruitType = type;
+			type = FirstFruitType + fruitTypes.Count;
+			fruitTypes[config.featureName] = type;
 		}
+		config.fruitType = type;
 	}
 
 	public override bool isUsedByLevel(LevelInfo level)
 	{
-		if (level.hasField(config.levelInfoField))
-			return true;
-		if (config.aimInfo != null)
-		{
-			foreach (AimPart part in level.tasks.aimParts)
-			{
-				if (part.aimInfo == config.aimInfo)
-					return true;
-			}
-		}
-		return false;
+		return hasFieldOrAim(level, config.levelInfoField, config.aimInfo);
 	}
 
 	public override AlgorithmExtension createExtension(LevelInfo level)

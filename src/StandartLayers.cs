@@ -28,6 +28,25 @@ public class StandartLayers : Match3Feature
 
 	public readonly Config config;
 
+	/// <summary>
+	/// The Config of a feature's layer, counting for the aim named aimName if any. A layer that hits
+	/// remove scores 20; one that they never remove (noDetonation) scores nothing.
+	/// </summary>
+	public static Config createConfig(string featureName, string levelInfoField, int drawOrder, LayerInfo layerInfo, string aimName = null, AlgorithmExtensionCreator algorithmCreator = null, bool noDetonation = false)
+	{
+		return new Config()
+		{
+			aimInfo = FeatureManager.Instance.getTaskTypeByName(aimName),
+			featureName = featureName,
+			levelInfoField = levelInfoField,
+			drawOrder = drawOrder,
+			layerInfo = layerInfo,
+			algorithmCreator = algorithmCreator,
+			noDetonation = noDetonation,
+			removeScore = noDetonation ? 0 : 20
+		};
+	}
+
 	public StandartLayers(Config config)
 	{
 		this.config = config;
@@ -42,17 +61,7 @@ public class StandartLayers : Match3Feature
 
 	public override bool isUsedByLevel(LevelInfo level)
 	{
-		if (level.hasField(config.levelInfoField))
-			return true;
-		if (config.aimInfo != null)
-		{
-			foreach (AimPart part in level.tasks.aimParts)
-			{
-				if (part.aimInfo == config.aimInfo)
-					return true;
-			}
-		}
-		return false;
+		return hasFieldOrAim(level, config.levelInfoField, config.aimInfo);
 	}
 
 	public override AlgorithmExtension createExtension(LevelInfo level)

@@ -1,34 +1,9 @@
 /// <summary>
-/// A fruit of colour 2 with a timer (the level grid's digit, in moves): it matches like a fruit
-/// of its colour; if its timer runs out first, the level is lost.
+/// Timer fruits of colour 2 (TimerFruitAlgorithmExtension).
 /// </summary>
 public class TimerFruit2Feature : StandartFruits
 {
-	public const string FEATURE_NAME = "TimerFruit2";
-
-	const string LEVEL_INFO_FIELD = "timerFruit2";
-
-	public static readonly int ZIndex = 520;
-
-	public TimerFruit2Feature() : base(getConfig())
+	public TimerFruit2Feature() : base(TimerFruitAlgorithmExtension.getConfig(2))
 	{
-	}
-
-	static StandartFruits.Config getConfig()
-	{
-		return new StandartFruits.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			color = 2,
-			algorithmCreator = createExtension
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartFruits.Config config)
-	{
-		return new TimerFruitAlgorithmExtension(config);
 	}
 }

@@ -1,34 +1,9 @@
 /// <summary>
-/// A fruit of colour 3 with a timer (the level grid's digit, in moves): it matches like a fruit
-/// of its colour; if its timer runs out first, the level is lost.
+/// Timer fruits of colour 3 (TimerFruitAlgorithmExtension).
 /// </summary>
 public class TimerFruit3Feature : StandartFruits
 {
-	public const string FEATURE_NAME = "TimerFruit3";
-
-	const string LEVEL_INFO_FIELD = "timerFruit3";
-
-	public static readonly int ZIndex = 520;
-
-	public TimerFruit3Feature() : base(getConfig())
+	public TimerFruit3Feature() : base(TimerFruitAlgorithmExtension.getConfig(3))
 	{
-	}
-
-	static StandartFruits.Config getConfig()
-	{
-		return new StandartFruits.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			color = 3,
-			algorithmCreator = createExtension
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartFruits.Config config)
-	{
-		return new TimerFruitAlgorithmExtension(config);
 	}
 }

@@ -1,34 +1,9 @@
 /// <summary>
-/// A fruit of colour 5 with a timer (the level grid's digit, in moves): it matches like a fruit
-/// of its colour; if its timer runs out first, the level is lost.
+/// Timer fruits of colour 5 (TimerFruitAlgorithmExtension).
 /// </summary>
 public class TimerFruit5Feature : StandartFruits
 {
-	public const string FEATURE_NAME = "TimerFruit5";
-
-	const string LEVEL_INFO_FIELD = "timerFruit5";
-
-	public static readonly int ZIndex = 520;
-
-	public TimerFruit5Feature() : base(getConfig())
+	public TimerFruit5Feature() : base(TimerFruitAlgorithmExtension.getConfig(5))
 	{
-	}
-
-	static StandartFruits.Config getConfig()
-	{
-		return new StandartFruits.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			color = 5,
-			algorithmCreator = createExtension
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartFruits.Config config)
-	{
-		return new TimerFruitAlgorithmExtension(config);
 	}
 }

@@ -1,34 +1,9 @@
 /// <summary>
-/// A fruit of colour 6 with a timer (the level grid's digit, in moves): it matches like a fruit
-/// of its colour; if its timer runs out first, the level is lost.
+/// Timer fruits of colour 6 (TimerFruitAlgorithmExtension).
 /// </summary>
 public class TimerFruit6Feature : StandartFruits
 {
-	public const string FEATURE_NAME = "TimerFruit6";
-
-	const string LEVEL_INFO_FIELD = "timerFruit6";
-
-	public static readonly int ZIndex = 520;
-
-	public TimerFruit6Feature() : base(getConfig())
+	public TimerFruit6Feature() : base(TimerFruitAlgorithmExtension.getConfig(6))
 	{
-	}
-
-	static StandartFruits.Config getConfig()
-	{
-		return new StandartFruits.Config()
-		{
-			aimInfo = null,
-			featureName = FEATURE_NAME,
-			levelInfoField = LEVEL_INFO_FIELD,
-			drawOrder = ZIndex,
-			color = 6,
-			algorithmCreator = createExtension
-		};
-	}
-
-	static AlgorithmExtension createExtension(StandartFruits.Config config)
-	{
-		return new TimerFruitAlgorithmExtension(config);
 	}
 }

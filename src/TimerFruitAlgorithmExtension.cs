@@ -7,6 +7,23 @@ using System.Collections.Generic;
 /// </summary>
 public class TimerFruitAlgorithmExtension : Fruits_AlgorithmExtension
 {
+	/// <summary>
+	/// The Config of the timer fruits of one colour (TimerFruit1Feature to TimerFruit6Feature): the
+	/// timer is the digit of the level grid, in moves, and the fruit matches like a fruit of its
+	/// colour.
+	/// </summary>
+	public static StandartFruits.Config getConfig(int color)
+	{
+		return new StandartFruits.Config()
+		{
+			featureName = "TimerFruit" + color,
+			levelInfoField = "timerFruit" + color,
+			drawOrder = 520,
+			color = color,
+			algorithmCreator = c => new TimerFruitAlgorithmExtension(c)
+		};
+	}
+
 	public TimerFruitAlgorithmExtension(StandartFruits.Config config) : base(config)
 	{
 	}
