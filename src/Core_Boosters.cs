@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The boosters of a game: the starting ones chosen before the level (extra moves; the pieces
 /// Default_StartingBoosters places) and the in-game ones. useBooster arms an in-game booster (the
-/// shuffle acts at once); the next click on a cell applies it without using a move.
+/// shuffle acts at once); the next click on a cell applies it without using a move. A booster
+/// that acts is spent through BoosterManager.useBooster.
 /// </summary>
 public class Core_Boosters
 {
@@ -57,7 +58,10 @@ public class Core_Boosters
 		if (booster == Booster.Shuffle)
 		{
 			if (core.gameRunner.isWaitingForInput)
+			{
+				BoosterManager.Instance.useBooster(booster);
 				shuffleBoard();
+			}
 			return;
 		}
 		activeBooster = booster;
@@ -98,6 +102,7 @@ public class Core_Boosters
 			}
 			Point from = swipeBoosterFrom;
 			markActiveBoosterAsUsed();
+			BoosterManager.Instance.useBooster(Booster.Swipe);
 			core.swipe.exchange(from, point, CoreStates.Swipe);
 			runDetonation(new PointPtr(from), new PointPtr(point));
 			return true;
@@ -106,6 +111,7 @@ public class Core_Boosters
 		if (!appliers.TryGetValue(activeBooster, out applier) || !Cell.hasFruit(core.algorithm.table.getCell(point)))
 			return false;
 		markActiveBoosterAsUsed();
+		BoosterManager.Instance.useBooster(activeBooster);
 		core.detonation.prepareForDetonation(1);
 		applier(point);
 		runDetonation(null, null);

@@ -211,4 +211,29 @@ public class ManagersTests : IDisposable
 		Assert.Equal(0, levels.getLevelCollectionId(levels.getMaxLevelId() + 1));
 		Assert.False(levels.isNoMoreLevel());
 	}
+
+	[Fact]
+	public void BoosterAppliedOnTheBoardIsSpent()
+	{
+		// Three bombs, as a pack bought earlier left them (Player.boosters is indexed by server id).
+		player.boosters = new List<int> { 3 };
+
+		Match3Config.init();
+		LevelInfo level = LevelInfo.createFromJSON("{\"moves\": 20, \"colors\": 4, \"table\": [\".....\", \".....\", \".....\", \".....\", \".....\"], \"tasks\": [{\"type\": \"Fruits\", \"count\": 200}]}");
+		ShuffleMatch3Core core = ShuffleMatch3Core.createGame(level, new List<Booster>());
+		core.gameRunner.setAnimation(new GameObject().AddComponent<ConsoleAnimation>());
+		core.startGame();
+		core.gameRunner.startGame();
+
+		// LevelScene.onBoosterUsed arms the booster the panel selected.
+		List<Booster> spent = new List<Booster>();
+		BoosterManager.Instance.signalBoosterUsed.AddListener(spent.Add);
+		BoosterManager.Instance.signalBoosterSelected.AddListener(core.boosters.useBooster);
+		BoosterManager.Instance.selectBooster(Booster.Bomb);
+		Assert.Equal(3, BoosterManager.Instance.getBoosterQuantity(Booster.Bomb));
+
+		Assert.True(core.input.onCellClick(new Point(2, 2)));
+		Assert.Equal(2, BoosterManager.Instance.getBoosterQuantity(Booster.Bomb));
+		Assert.Equal(new List<Booster> { Booster.Bomb }, spent);
+	}
 }
