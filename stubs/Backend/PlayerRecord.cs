@@ -219,6 +219,21 @@ namespace Backend
 					growUpEventStart = Json.num(d, "growUpEventTime");
 					growUpEventGiftLevel = 0;
 					return true;
+				case 17: // PiggyStartEvent
+					piggyStart = Json.num(d, "piggyStart");
+					piggyCoins = 0;
+					piggyFinished = false;
+					return true;
+				case 18: // PiggyFinishEvent: a bought (broken) bank pays its coins
+					if (piggyFinished || piggyStart != Json.num(d, "piggyStart")) return true;
+					if (Json.num(d, "broken") != 0)
+					{
+						coins += piggyCoins;
+						piggyPass++;
+					}
+					piggyCoins = 0;
+					piggyFinished = true;
+					return true;
 				default:
 					return false;
 			}
@@ -249,7 +264,7 @@ namespace Backend
 		/// <summary>
 		/// A gift as the game writes it: {"coins", "boosters": [[booster, count]...], "livesDuration"}.
 		/// </summary>
-		void addGift(JsonObject gift, long time, long now)
+		public void addGift(JsonObject gift, long time, long now)
 		{
 			if (gift == null) return;
 			int c = (int)Json.num(gift, "coins");

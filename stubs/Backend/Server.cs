@@ -30,6 +30,12 @@ namespace Backend
 		long _next_payment_id = 1000000;
 		int _next_player = 1;
 
+		/// <summary>
+		/// What each store product gives (the "benefit" of the "payments" entries of the game's price
+		/// list, prices.json in Resources next to the program), credited when its payment is accepted.
+		/// </summary>
+		readonly Dictionary<string, JsonObject> _benefits = loadBenefits();
+
 		public readonly List<string> prefixes = new List<string>();
 
 		/// <summary>
@@ -64,6 +70,21 @@ namespace Backend
 				_listener.Stop();
 				_listener.Close();
 			}
+		}
+
+		static Dictionary<string, JsonObject> loadBenefits()
+		{
+			Dictionary<string, JsonObject> res = new Dictionary<string, JsonObject>();
+			string path = Path.Combine(AppContext.BaseDirectory, "Resources", "prices.json");
+			if (File.Exists(path) && JsonNode.Parse(File.ReadAllText(path))?["payments"] is JsonArray list)
+			{
+				foreach (JsonNode n in list)
+				{
+					if (n is JsonObject o && Json.str(o, "id") != null && o["benefit"] is JsonObject b)
+						res[Json.str(o, "id")] = b;
+				}
+			}
+			return res;
 		}
 
 		public static long now()
@@ -220,6 +241,8 @@ namespace Backend
 				{
 					string token = Json.str(data, "token");
 					if (token == null || !player.referral.Remove(token)) return fail();
+					// The friend's prize, as the game's referral pop-up shows it (PriceList.CoinsForFriend).
+					player.coins += 500;
 					changed = true;
 					return ok();
 				}
@@ -247,6 +270,9 @@ namespace Backend
 					player.pendingPayments.Remove(p);
 					player.paymentHistory.Add((int)Math.Round(p.price));
 					player.lastPayment = now();
+					JsonObject benefit;
+					if (p.productId != null && _benefits.TryGetValue(p.productId, out benefit))
+						player.addGift(benefit, player.lastPayment, player.lastPayment);
 					changed = true;
 					return ok();
 				}

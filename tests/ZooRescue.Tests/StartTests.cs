@@ -10,14 +10,14 @@ using Xunit;
 /// </summary>
 public class StartTests
 {
-	private class Probe
+	internal class Probe
 	{
 		public bool reached;
 		public Player player;
 		public bool online;
 	}
 
-	private static Probe runStart()
+	internal static Probe runStart()
 	{
 		EngineLoop.Reset();
 		EngineLoop.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
