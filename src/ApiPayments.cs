@@ -104,8 +104,22 @@ public class ApiPayments
 			string text = obj != null ? obj.getString("status") : null;
 			if (text == null || !Enum.TryParse(text, out status) || !Enum.IsDefined(typeof(TransactionStatus), status))
 				status = TransactionStatus.NoInfo;
+			if (success && (status == TransactionStatus.Finished || status == TransactionStatus.AlreadyPurchased))
+				onPaid(payment, status == TransactionStatus.Finished);
 			callback(success, status);
 		});
+	}
+
+	/// <summary>
+	/// The server holds the payment: a new one is logged (before its acceptance puts it in the
+	/// player's payment history), the store purchase is consumed and a sale of the product ends.
+	/// </summary>
+	private static void onPaid(PaymentsManager.PaymentResult payment, bool isNew)
+	{
+		if (isNew && payment.product != null)
+			AnalyticsManager.Instance.logRealMoneyPayment(payment.transactionId, payment.product.id, payment.product.price, payment.category,
+				payment.storeProduct, payment.paymentParams.referer, payment.paymentParams.refererId);
+		PaymentsManager.Instance.confirmProduct(payment);
 	}
 
 	/// <summary>

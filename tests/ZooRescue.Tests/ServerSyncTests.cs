@@ -6,7 +6,8 @@ using Xunit;
 
 /// <summary>
 /// What the game changes on the device reaching the server stand-in and coming back in its answers:
-/// the pending actions of the piggy bank event.
+/// the pending actions of the piggy bank event, and a paid store purchase (PaymentsManager.buyProduct,
+/// the server's status check and acceptance) crediting what the product gives.
 /// </summary>
 public class ServerSyncTests
 {
@@ -39,6 +40,48 @@ public class ServerSyncTests
 		}
 		finally
 		{
+			server.stop();
+		}
+	}
+
+	[Fact]
+	public void PaidCoinsPurchaseIsCreditedWhenTheServerAcceptsIt()
+	{
+		Backend.Server server = Backend.Server.start();
+		PaymentProvider.testAnswerPaid = true;
+		try
+		{
+			Assert.True(StartTests.runStart().online);
+			int coins = Api.Instance.currentPlayer.coins;
+			InAppProduct product = ProductId.getInAppProduct(ProductId.InApp_Coins1);
+
+			PaymentsManager.PaymentResult paid = null;
+			PaymentsManager.Instance.buyProduct(product, new PaymentParams(RefererCategory.ChooseLevelScene), r => paid = r);
+			runFrames(() => paid != null);
+			Assert.False(paid.canceled);
+
+			ApiPayments.TransactionStatus? status = null;
+			ApiPayments.Instance.isTransactionFinished(paid, (ok, s) => status = s);
+			runFrames(() => status != null);
+			Assert.Equal(ApiPayments.TransactionStatus.Finished, status);
+			// The store's purchase is consumed once the server holds the payment.
+			Assert.Null(PaymentProvider.Instance.getTransactionId(paid.storeProduct));
+
+			PendingPayment pending = Assert.Single(Api.Instance.currentPlayer.pendingPayments);
+			bool? accepted = null;
+			ApiPayments.Instance.acceptPaymentId(pending, ok => accepted = ok);
+			runFrames(() => accepted != null);
+
+			Assert.True(accepted);
+			int given = PricelistManager.Instance.getCoinsQuantityById(ProductId.InApp_Coins1, PricelistManager.Type.Payments);
+			Assert.True(given > 0);
+			Assert.Equal(coins + given, Api.Instance.currentPlayer.coins);
+			Assert.Equal(new[] { 1 }, Api.Instance.currentPlayer.paymentHistory.ToArray());
+			Assert.Empty(Api.Instance.currentPlayer.pendingPayments);
+		}
+		finally
+		{
+			PaymentProvider.testAnswerPaid = false;
 			server.stop();
 		}
 	}
