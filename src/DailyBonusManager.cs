@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Sources.Managers.PushNotifications;
 
 /// <summary>
 /// The daily prize wheel: once a calendar day (the device's local day) the player spins it and
@@ -125,6 +126,8 @@ public class DailyBonusManager
 		dailyBonusTimeUsage = now;
 		KeyValue.writeLong(Usage_Key_Prefix + _player_id, now);
 		ApiPendingActions.Instance.addAction(action);
+		// The next day's bonus is announced by a push.
+		PushNotificationsManager.scheduleDailyBonusNotification();
 	}
 
 	#region Singleton

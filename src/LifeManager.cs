@@ -1,8 +1,11 @@
+using Sources.Managers.PushNotifications;
+
 /// <summary>
 /// The player's lives: up to Max_Lives, one spent on each level start and given back on a win,
 /// refilled one every Refill_Interval_MS until full. While the player has unlimited lives (a time
 /// window kept in the Player, on the server's clock) no life is spent. The count and the time of
-/// the last refill are kept signed for the player in SecuredKeyValue.
+/// the last refill are kept signed for the player in SecuredKeyValue. A push tells the player when
+/// spent lives are full again.
 /// </summary>
 public class LifeManager
 {
@@ -121,6 +124,8 @@ public class LifeManager
 			_state.lastRefill = TimeUtilsMS.Now;
 		_state.quantity--;
 		save();
+		PushNotificationsManager.scheduleFullLivesNotification(new PushInfo.PushInfoParams {
+			interval = _state.lastRefill + (Max_Lives - _state.quantity) * Refill_Interval_MS - TimeUtilsMS.Now });
 		return true;
 	}
 
@@ -134,7 +139,10 @@ public class LifeManager
 			return;
 		_state.quantity++;
 		if (_state.quantity >= Max_Lives)
+		{
 			_state.lastRefill = TimeUtilsMS.Now;
+			PushNotificationsManager.cancelNotification(NotificationsInfoHolder.PUSH_ID_FULL_LIVES);
+		}
 		save();
 	}
 
@@ -143,6 +151,7 @@ public class LifeManager
 		_state.quantity = Max_Lives;
 		_state.lastRefill = TimeUtilsMS.Now;
 		save();
+		PushNotificationsManager.cancelNotification(NotificationsInfoHolder.PUSH_ID_FULL_LIVES);
 	}
 
 	/// <summary>
