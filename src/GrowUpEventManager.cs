@@ -57,6 +57,7 @@ public class GrowUpEventManager
 		action.growUpEventLevel = LevelManager.Instance.playerNextLevel;
 		action.growUpEventTime = Api.Instance.clientTimeToServer(TimeUtilsMS.Now);
 		ApiPendingActions.Instance.addAction(action);
+		AnalyticsManager.Instance.logGrowUpEvent(AnalyticsManager.GrowUp.StartEvent);
 	}
 
 	/// <summary>

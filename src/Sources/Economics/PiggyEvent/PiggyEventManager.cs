@@ -1,3 +1,4 @@
+using Sources.common.analytics;
 using UnityEngine;
 
 namespace Sources.Economics.PiggyEvent
@@ -98,6 +99,7 @@ namespace Sources.Economics.PiggyEvent
 			PiggyStartEventAction action = new PiggyStartEventAction();
 			action.piggyStart = Api.Instance.clientTimeToServer(TimeUtilsMS.Now);
 			ApiPendingActions.Instance.addAction(action);
+			AnalyticsManager.Instance.logPiggyBankEvent(PiggyBankAnalyticsEvents.EventStart);
 		}
 
 		/// <summary>
@@ -118,6 +120,7 @@ namespace Sources.Economics.PiggyEvent
 		public void onPiggyBankPurchased()
 		{
 			KeyValue.writeLong(rewardKey(), Api.Instance.currentPlayer.piggyStart);
+			AnalyticsManager.Instance.logPiggyBankEvent(PiggyBankAnalyticsEvents.BuyOutSuccess);
 		}
 
 		/// <summary>
