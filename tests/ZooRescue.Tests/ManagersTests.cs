@@ -36,6 +36,8 @@ public class ManagersTests : IDisposable
 
 		Api.relogin();
 		Api.Instance.authenticateOffline(delegate { });
+		AnalyticsManager.relogin();
+		AnalyticsManager.Instance.init();
 		PricelistManager.Instance.init();
 		LifeManager.Instance.init();
 		CoinsManager.Instance.init();
