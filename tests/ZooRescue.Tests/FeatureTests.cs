@@ -30,11 +30,7 @@ public class FeatureTests
 	static ShuffleMatch3Core startGame(string json)
 	{
 		Match3Config.init();
-		ShuffleMatch3Core core = ShuffleMatch3Core.createGame(LevelInfo.createFromJSON(json), new List<Booster>());
-		core.gameRunner.setAnimation(new UnityEngine.GameObject().AddComponent<ConsoleAnimation>());
-		core.startGame();
-		core.gameRunner.startGame();
-		return core;
+		return Match3CoreTests.startGame(LevelInfo.createFromJSON(json));
 	}
 
 	[Fact]

@@ -23,18 +23,10 @@ public class ManagersTests : IDisposable
 		}
 	}
 
-	private readonly string _data_path;
+	private readonly TestDevice _device = new TestDevice();
 
 	public ManagersTests()
 	{
-		EngineLoop.Reset();
-		_data_path = Path.Combine(Path.GetTempPath(), "zoo-managers-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(_data_path);
-		EngineLoop.PersistentDataPath = _data_path;
-		// The game's data files are copied next to the tests.
-		EngineLoop.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-
-		Api.relogin();
 		Api.Instance.authenticateOffline(delegate { });
 		AnalyticsManager.relogin();
 		AnalyticsManager.Instance.init();
@@ -47,8 +39,7 @@ public class ManagersTests : IDisposable
 
 	public void Dispose()
 	{
-		EngineLoop.Reset();
-		try { Directory.Delete(_data_path, true); } catch (IOException) { }
+		_device.Dispose();
 	}
 
 	private static Player player

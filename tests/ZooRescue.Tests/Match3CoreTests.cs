@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -5,19 +6,18 @@ using Xunit;
 /// The match-3 core and the headless solver, through the first commit's ConsoleSolver,
 /// SolverAlgorithm, GenericSolverFunction, Core_Detonation and Default_* rules.
 /// </summary>
-public class Match3CoreTests
+public class Match3CoreTests : IDisposable
 {
-	/// <summary>
-	/// Registers the features as Match3Config.init does (the other features come later).
-	/// </summary>
-	static void registerFeatures()
+	private readonly TestDevice _device = new TestDevice();
+
+	public Match3CoreTests()
 	{
-		TaskTypesConfig.registerTaskTypes();
-		StandartCombinations.allowedColors = new List<int>() { 1, 2, 3, 4, 5, 6 };
-		FeatureManager factory = FeatureManager.Instance;
-		factory.addFeature(new CoreShuffleMatch3());
-		factory.addFeature(new StandartCombinations());
-		factory.addFeature(new RollOutFeature());
+		Match3Config.init();
+	}
+
+	public void Dispose()
+	{
+		_device.Dispose();
 	}
 
 	static string openBoard(int width, int height)
@@ -28,16 +28,10 @@ public class Match3CoreTests
 		return "[" + string.Join(",", rows) + "]";
 	}
 
-	static LevelInfo level(string json)
-	{
-		registerFeatures();
-		return LevelInfo.createFromJSON(json);
-	}
-
 	/// <summary>
 	/// A started game on the headless board view the solver uses.
 	/// </summary>
-	static ShuffleMatch3Core startGame(LevelInfo info)
+	internal static ShuffleMatch3Core startGame(LevelInfo info)
 	{
 		ShuffleMatch3Core core = ShuffleMatch3Core.createGame(info, new List<Booster>());
 		core.gameRunner.setAnimation(new UnityEngine.GameObject().AddComponent<ConsoleAnimation>());
@@ -50,10 +44,10 @@ public class Match3CoreTests
 	public void SolveLevel_WinnableLevel_UsesAtMost100MovesAndScores()
 	{
 		UnityEngine.Random.InitState(7);
-		LevelInfo info = level("{\"moves\":30,\"colors\":4,\"table\":" + openBoard(7, 7)
-			+ ",\"tasks\":[{\"type\":\"Fruits\",\"color\":1,\"count\":40}]}");
+		TestDevice.signIn();
 
-		SolverLevelResult result = new ConsoleSolver(info).solveOnce();
+		SolverLevelResult result = SolverApi.solveLevel("{\"moves\":30,\"colors\":4,\"table\":" + openBoard(7, 7)
+			+ ",\"tasks\":[{\"type\":\"Fruits\",\"color\":1,\"count\":40}]}");
 
 		Assert.True(result.moves <= 100, "moves " + result.moves);
 		Assert.True(result.score > 0, "score " + result.score);
@@ -63,10 +57,10 @@ public class Match3CoreTests
 	public void SolveLevel_AimOutOfReach_Gives200()
 	{
 		UnityEngine.Random.InitState(3);
-		LevelInfo info = level("{\"moves\":10,\"colors\":4,\"table\":" + openBoard(6, 6)
-			+ ",\"tasks\":[{\"type\":\"Fruits\",\"count\":100000}]}");
+		TestDevice.signIn();
 
-		SolverLevelResult result = new ConsoleSolver(info).solveOnce();
+		SolverLevelResult result = SolverApi.solveLevel("{\"moves\":10,\"colors\":4,\"table\":" + openBoard(6, 6)
+			+ ",\"tasks\":[{\"type\":\"Fruits\",\"count\":100000}]}");
 
 		Assert.Equal(200, result.moves);
 	}
@@ -75,7 +69,7 @@ public class Match3CoreTests
 	public void Swipe_ThatMatchesNothing_IsUndoneWithoutUsingAMove()
 	{
 		UnityEngine.Random.InitState(11);
-		LevelInfo info = level("{\"moves\":20,\"colors\":5,\"table\":" + openBoard(6, 6)
+		LevelInfo info = LevelInfo.createFromJSON("{\"moves\":20,\"colors\":5,\"table\":" + openBoard(6, 6)
 			+ ",\"tasks\":[{\"type\":\"Fruits\",\"count\":50}]}");
 		ShuffleMatch3Core core = startGame(info);
 		string before = core.algorithm.table.serialize();
@@ -126,7 +120,7 @@ public class Match3CoreTests
 				row += colors[x, y];
 			rows.Add("\"" + row + "\"");
 		}
-		LevelInfo info = level("{\"moves\":20,\"colors\":5,\"table\":[" + string.Join(",", rows)
+		LevelInfo info = LevelInfo.createFromJSON("{\"moves\":20,\"colors\":5,\"table\":[" + string.Join(",", rows)
 			+ "],\"tasks\":[{\"type\":\"Fruits\",\"count\":50}]}");
 		ShuffleMatch3Core core = startGame(info);
 

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Sources.Economics.PiggyEvent;
 using UnityEngine;
 using Xunit;
@@ -9,15 +8,13 @@ using Xunit;
 /// the pending actions of the piggy bank event, and a paid store purchase (PaymentsManager.buyProduct,
 /// the server's status check and acceptance) crediting what the product gives.
 /// </summary>
-public class ServerSyncTests
+public class ServerSyncTests : IDisposable
 {
-	private static void runFrames(Func<bool> done)
+	private readonly TestDevice _device = new TestDevice();
+
+	public void Dispose()
 	{
-		for (int frame = 0; frame < 1000 && !done(); frame++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
+		_device.Dispose();
 	}
 
 	[Fact]
@@ -31,7 +28,7 @@ public class ServerSyncTests
 
 			PiggyEventManager.Instance.startPiggyEvent();
 			long start = Api.Instance.currentPlayer.piggyStart;
-			runFrames(() => ApiPendingActions.Instance.getPendingCount() == 0 && server.getPlayer(id).piggyStart != 0);
+			TestDevice.runFramesUntil(() => ApiPendingActions.Instance.getPendingCount() == 0 && server.getPlayer(id).piggyStart != 0);
 
 			// The server's answer replaces the player: the event is still on.
 			Assert.Equal(start, server.getPlayer(id).piggyStart);
@@ -57,12 +54,12 @@ public class ServerSyncTests
 
 			PaymentsManager.PaymentResult paid = null;
 			PaymentsManager.Instance.buyProduct(product, new PaymentParams(RefererCategory.ChooseLevelScene), r => paid = r);
-			runFrames(() => paid != null);
+			TestDevice.runFramesUntil(() => paid != null);
 			Assert.False(paid.canceled);
 
 			ApiPayments.TransactionStatus? status = null;
 			ApiPayments.Instance.isTransactionFinished(paid, (ok, s) => status = s);
-			runFrames(() => status != null);
+			TestDevice.runFramesUntil(() => status != null);
 			Assert.Equal(ApiPayments.TransactionStatus.Finished, status);
 			// The store's purchase is consumed once the server holds the payment.
 			Assert.Null(PaymentProvider.Instance.getTransactionId(paid.storeProduct));
@@ -70,7 +67,7 @@ public class ServerSyncTests
 			PendingPayment pending = Assert.Single(Api.Instance.currentPlayer.pendingPayments);
 			bool? accepted = null;
 			ApiPayments.Instance.acceptPaymentId(pending, ok => accepted = ok);
-			runFrames(() => accepted != null);
+			TestDevice.runFramesUntil(() => accepted != null);
 
 			Assert.True(accepted);
 			int given = PricelistManager.Instance.getCoinsQuantityById(ProductId.InApp_Coins1, PricelistManager.Type.Payments);

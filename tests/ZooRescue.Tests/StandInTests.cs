@@ -1,11 +1,19 @@
+using System;
 using Xunit;
 
 /// <summary>
 /// The outside services' stand-ins as the game's own code reaches them: the store answers a
 /// purchase as not made.
 /// </summary>
-public class StandInTests
+public class StandInTests : IDisposable
 {
+	private readonly TestDevice _device = new TestDevice();
+
+	public void Dispose()
+	{
+		_device.Dispose();
+	}
+
 	[Fact]
 	public void PurchaseEndsUnpaid()
 	{

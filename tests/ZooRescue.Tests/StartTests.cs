@@ -1,15 +1,19 @@
 using System;
-using System.IO;
-using System.Threading;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The start's loading chain (ApiAuth.startAuth, as LoadGame runs it from the Launcher), with a
 /// probe in place of the first scene that records who is signed in when the chain reaches it.
 /// </summary>
-public class StartTests
+public class StartTests : IDisposable
 {
+	private readonly TestDevice _device = new TestDevice();
+
+	public void Dispose()
+	{
+		_device.Dispose();
+	}
+
 	internal class Probe
 	{
 		public bool reached;
@@ -17,13 +21,11 @@ public class StartTests
 		public bool online;
 	}
 
+	/// <summary>
+	/// Runs the chain on the test's device.
+	/// </summary>
 	internal static Probe runStart()
 	{
-		EngineLoop.Reset();
-		EngineLoop.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-		EngineLoop.PersistentDataPath = Directory.CreateTempSubdirectory("zoo-start-").FullName;
-		KeyValue.setPrefix(GameConfig.GameId);
-
 		Probe probe = new Probe();
 		LoadingTask firstScene = LoadingTaskSimple.create(delegate (CallbackVoid done)
 		{
@@ -34,11 +36,7 @@ public class StartTests
 		});
 		ApiAuth.Instance.startAuth(null, firstScene, () => { });
 
-		for (int frame = 0; frame < 3000 && !probe.reached; frame++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
+		TestDevice.runFramesUntil(() => probe.reached);
 		return probe;
 	}
 

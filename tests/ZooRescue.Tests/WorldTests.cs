@@ -13,22 +13,15 @@ using Xunit;
 /// </summary>
 public class WorldTests : IDisposable
 {
-	private readonly string _data_path;
+	private readonly TestDevice _device = new TestDevice();
 
 	public WorldTests()
 	{
-		EngineLoop.Reset();
-		_data_path = Path.Combine(Path.GetTempPath(), "zoo-world-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(_data_path);
-		EngineLoop.PersistentDataPath = _data_path;
-		EngineLoop.ResourcesPath = findResources();
-
 		WorldHolder.Instance.loadWorld();
 
 		// The managers of an earlier test listen to the Api it used; both start afresh here.
 		TaskManager stale = TaskManager.Instance;
 		TaskManager.relogin();
-		Api.relogin();
 		Api.Instance.authenticateOffline(delegate { });
 		AnalyticsManager.relogin();
 		AnalyticsManager.Instance.init();
@@ -38,24 +31,7 @@ public class WorldTests : IDisposable
 
 	public void Dispose()
 	{
-		EngineLoop.Reset();
-		try { Directory.Delete(_data_path, true); } catch (IOException) { }
-	}
-
-	/// <summary>
-	/// src/Resources of the repository: the folder holding ZooRescue.sln is looked for upwards
-	/// from the test's output folder.
-	/// </summary>
-	private static string findResources()
-	{
-		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-		while (dir != null && !File.Exists(Path.Combine(dir.FullName, "ZooRescue.sln")))
-		{
-			dir = dir.Parent;
-		}
-		if (dir == null)
-			throw new DirectoryNotFoundException("ZooRescue.sln not found above " + AppContext.BaseDirectory);
-		return Path.Combine(dir.FullName, "src", "Resources");
+		_device.Dispose();
 	}
 
 	private static Player player
