@@ -28,7 +28,6 @@ public class PaymentProvider
 	// The store's own record of a product; it carries the transaction id of the purchase not yet confirmed.
 	public class StoreProduct : INativeProduct
 	{
-		public string storeId;
 		public string transactionId;
 	}
 
@@ -38,7 +37,6 @@ public class PaymentProvider
 	static PaymentProvider instance;
 	public static PaymentProvider Instance => instance ??= new PaymentProvider();
 
-	Params parameters = new Params();
 	readonly Dictionary<string, InAppProduct> products = new Dictionary<string, InAppProduct>();
 	Action<InAppProduct> pendingCallback;
 	int lastTransaction;
@@ -47,7 +45,6 @@ public class PaymentProvider
 
 	public void configure(Params p)
 	{
-		parameters = p;
 	}
 
 	public void addProduct(string id, InAppProduct product)
@@ -67,7 +64,7 @@ public class PaymentProvider
 		foreach (var product in products.Values)
 		{
 			if (product.nativeProduct == null)
-				product.nativeProduct = new StoreProduct { storeId = parameters.storePrefix + product.id };
+				product.nativeProduct = new StoreProduct();
 		}
 		isSupported = true;
 		Debug.Log("[PaymentProvider] store ready with " + products.Count + " products");

@@ -10,20 +10,6 @@ namespace DragonBones
 		private AnimationState _lastAnimationState;
 		private readonly List<AnimationState> _animationStates = new List<AnimationState>();
 
-		public AnimationState lastAnimationState { get { return _lastAnimationState; } }
-		public string lastAnimationName { get { return _lastAnimationState != null ? _lastAnimationState.name : null; } }
-
-		public bool isPlaying {
-			get {
-				foreach (AnimationState state in _animationStates) {
-					if (state.isPlaying) {
-						return true;
-					}
-				}
-				return false;
-			}
-		}
-
 		internal void Init(Armature armature)
 		{
 			_armature = armature;
@@ -87,10 +73,7 @@ namespace DragonBones
 		private AnimationData _animationData;
 
 		public string name { get { return _animationData.name; } }
-		public AnimationData animationData { get { return _animationData; } }
 		public float totalTime { get { return _animationData.duration; } }
-		public float currentTime { get { return _time; } }
-		public int currentPlayTimes { get { return _currentPlayTimes; } }
 		public bool isPlaying { get { return _playing && !_completed; } }
 		public bool isCompleted { get { return _completed; } }
 

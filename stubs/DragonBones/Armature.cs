@@ -51,11 +51,6 @@ namespace DragonBones
 			}
 		}
 
-		public bool Contains(IAnimatable value)
-		{
-			return _animatables.Contains(value);
-		}
-
 		public void Add(IAnimatable value)
 		{
 			if (!_animatables.Contains(value)) {
@@ -97,7 +92,6 @@ namespace DragonBones
 		private readonly List<EventObject> _events = new List<EventObject>();
 
 		public ArmatureData armatureData { get { return _armatureData; } }
-		public string name { get { return _armatureData != null ? _armatureData.name : null; } }
 		public Animation animation { get { return _animation; } }
 		public IArmatureProxy proxy { get { return _proxy; } }
 		public WorldClock clock { get { return _clock; } set { _clock = value; } }

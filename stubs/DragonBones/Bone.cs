@@ -12,7 +12,6 @@ namespace DragonBones
 		internal Bone _parent;
 		internal bool _globalDirty;
 
-		public Armature armature { get { return _armature; } }
 		public Bone parent { get { return _parent; } }
 
 		public void UpdateGlobalTransform()
@@ -32,7 +31,6 @@ namespace DragonBones
 		internal bool _changed;
 		private BoneData _boneData;
 
-		public BoneData boneData { get { return _boneData; } }
 		public string name { get { return _boneData != null ? _boneData.name : null; } }
 
 		public void Init(BoneData boneData)
@@ -94,7 +92,6 @@ namespace DragonBones
 		internal bool _colorDirty;
 		internal bool _transformDirty;
 		internal bool _meshDirty;
-		internal SlotData _slotData;
 		internal List<DisplayData> _displayDatas;
 		internal DisplayData _displayData;
 		internal TextureData _textureData;
@@ -104,8 +101,6 @@ namespace DragonBones
 		internal readonly List<float> _ffdVertices = new List<float>();
 		internal readonly List<Bone> _meshBones = new List<Bone>();
 		private bool _displayAdded;
-
-		public string name { get { return _slotData != null ? _slotData.name : null; } }
 
 		protected override void _OnClear()
 		{
@@ -135,7 +130,6 @@ namespace DragonBones
 
 		public void Init(SlotData slotData, List<DisplayData> displayDatas)
 		{
-			_slotData = slotData;
 			_displayDatas = displayDatas;
 			_zOrder = slotData.zOrder;
 			_colorTransform.CopyFrom(slotData.color);

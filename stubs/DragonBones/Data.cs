@@ -77,7 +77,6 @@ namespace DragonBones
 
 	public class ConstraintData : BaseObject
 	{
-		public string name;
 	}
 
 	public class SkinData : BaseObject
@@ -134,7 +133,6 @@ namespace DragonBones
 
 	public class TextureData : BaseObject
 	{
-		public string name;
 		public bool rotated;
 		public Rectangle frame;
 		public readonly Rectangle region = new Rectangle();

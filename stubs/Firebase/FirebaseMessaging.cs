@@ -11,15 +11,11 @@ namespace Firebase.Messaging
 	public sealed class MessageReceivedEventArgs : EventArgs
 	{
 		public FirebaseMessage Message { get; private set; }
-
-		public MessageReceivedEventArgs(FirebaseMessage msg) { Message = msg; }
 	}
 
 	public sealed class TokenReceivedEventArgs : EventArgs
 	{
 		public string Token { get; private set; }
-
-		public TokenReceivedEventArgs(string token) { Token = token; }
 	}
 
 	public static class FirebaseMessaging

@@ -11,12 +11,8 @@ public class IronSource
 		get { if (mAgent == null) mAgent = new IronSource(); return mAgent; }
 	}
 
-	public string appKey { get; private set; }
-	public bool isPaused { get; private set; }
-
 	public void init(string appKey, params string[] adUnits)
 	{
-		this.appKey = appKey;
 		Debug.Log("[IronSource stand-in] init " + appKey + " for " + string.Join(", ", adUnits));
 	}
 
@@ -33,7 +29,6 @@ public class IronSource
 
 	public void onApplicationPause(bool isPaused)
 	{
-		this.isPaused = isPaused;
 	}
 
 	public void setAdaptersDebug(bool enabled)
@@ -54,14 +49,7 @@ public class IronSourceAdUnits
 
 public class IronSourceError
 {
-	readonly int code;
 	readonly string description;
-
-	public IronSourceError(int errorCode, string errorDescription)
-	{
-		code = errorCode;
-		description = errorDescription;
-	}
 
 	public string getDescription() { return description; }
 }

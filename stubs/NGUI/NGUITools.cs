@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static float soundVolume = 1f;
-
 	static AudioSource mSoundSource;
 
 	// An instance of the prefab under the parent, at the parent's origin and on its layer.
@@ -78,7 +76,7 @@ public static class NGUITools
 	// Plays the clip on one shared AudioSource; nothing is heard.
 	public static AudioSource PlaySound(AudioClip clip, float volume = 1f, float pitch = 1f)
 	{
-		if (clip == null || volume * soundVolume <= 0.01f) return null;
+		if (clip == null || volume <= 0.01f) return null;
 		if (mSoundSource == null)
 		{
 			GameObject go = new GameObject("NGUI Sound");

@@ -1,17 +1,8 @@
-// Stand-in for NGUI's UIBasicSprite and UI2DSprite: sprite widgets that hold their sprite, flip, fill and pixel size; draw nothing.
+// Stand-in for NGUI's UIBasicSprite and UI2DSprite: sprite widgets that hold their sprite, flip and pixel size; draw nothing.
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public enum Type
-	{
-		Simple,
-		Sliced,
-		Tiled,
-		Filled,
-		Advanced,
-	}
-
 	public enum Flip
 	{
 		Nothing,
@@ -20,37 +11,12 @@ public abstract class UIBasicSprite : UIWidget
 		Both,
 	}
 
-	protected Type mType = Type.Simple;
 	protected Flip mFlip = Flip.Nothing;
-	protected float mFillAmount = 1f;
-	protected bool mInvert = false;
-
-	public Type type
-	{
-		get { return mType; }
-		set { if (mType != value) { mType = value; MarkAsChanged(); } }
-	}
 
 	public Flip flip
 	{
 		get { return mFlip; }
 		set { if (mFlip != value) { mFlip = value; MarkAsChanged(); } }
-	}
-
-	public float fillAmount
-	{
-		get { return mFillAmount; }
-		set
-		{
-			float val = Mathf.Clamp01(value);
-			if (mFillAmount != val) { mFillAmount = val; MarkAsChanged(); }
-		}
-	}
-
-	public bool invert
-	{
-		get { return mInvert; }
-		set { if (mInvert != value) { mInvert = value; MarkAsChanged(); } }
 	}
 }
 

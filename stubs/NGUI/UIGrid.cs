@@ -9,7 +9,6 @@ public class UIGrid : UIWidgetContainer
 	public enum Arrangement
 	{
 		Horizontal,
-		Vertical,
 	}
 
 	public Arrangement arrangement = Arrangement.Horizontal;

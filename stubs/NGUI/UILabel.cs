@@ -18,12 +18,6 @@ public class UILabel : UIWidget
 		}
 	}
 
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set { if (mFontSize != value) { mFontSize = value; MarkAsChanged(); } }
-	}
-
 	// No font is loaded, so each character counts as half the font size wide and each line as one font size tall.
 	public Vector2 printedSize
 	{

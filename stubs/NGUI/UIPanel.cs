@@ -3,16 +3,6 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-	public enum Clipping
-	{
-		None,
-		TextureMask,
-		SoftClip,
-		ConstrainButDontClip,
-	}
-
-	public Clipping clipping = Clipping.None;
-
 	int mDepth = 0;
 	float mAlpha = 1f;
 	Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -42,9 +32,6 @@ public class UIPanel : UIRect
 		get { return mClipOffset; }
 		set { mClipOffset = value; }
 	}
-
-	public float width { get { return mClipRange.z; } }
-	public float height { get { return mClipRange.w; } }
 
 	public override Vector4 localSides
 	{

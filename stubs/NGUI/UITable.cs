@@ -4,19 +4,15 @@ using UnityEngine;
 
 public class UITable : UIWidgetContainer
 {
-	public delegate void OnReposition();
-
 	public enum Direction
 	{
 		Down,
-		Up,
 	}
 
 	public int columns = 0;
 	public Direction direction = Direction.Down;
 	public Vector2 padding = new Vector2(0f, 0f);
 	public bool hideInactive = true;
-	public OnReposition onReposition;
 
 	public List<Transform> GetChildList()
 	{
@@ -58,7 +54,6 @@ public class UITable : UIWidgetContainer
 			}
 			y += rowHeight[r] + 2f * padding.y;
 		}
-		if (onReposition != null) onReposition();
 	}
 
 	protected virtual void Start()

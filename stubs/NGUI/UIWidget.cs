@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: holds its color, alpha, size, depth and aspect settings, finds its panel and computes its bounds; draws nothing.
+// Stand-in for NGUI's UIWidget: holds its color, alpha, size, depth and aspect settings and computes its bounds; draws nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,9 +23,6 @@ public class UIWidget : UIRect
 	public float aspectRatio = 1f;
 	public OnPostFillCallback onPostFill;
 	public UIDrawCall drawCall;
-
-	protected UIPanel mPanel;
-	protected bool mChanged = true;
 
 	public Color color
 	{
@@ -69,28 +66,9 @@ public class UIWidget : UIRect
 		set { if (mDepth != value) { mDepth = value; MarkAsChanged(); } }
 	}
 
-	public bool hasChanged { get { return mChanged; } }
-
-	public virtual Material material { get { return mMat; } set { mMat = value; MarkAsChanged(); } }
-
 	public virtual Texture mainTexture { get { return mMat != null ? mMat.mainTexture : null; } set { } }
 
 	public virtual Shader shader { get { return mMat != null ? mMat.shader : null; } set { } }
-
-	public UIPanel panel
-	{
-		get
-		{
-			if (mPanel == null)
-			{
-				for (Transform t = transform; t != null && mPanel == null; t = t.parent)
-				{
-					mPanel = t.GetComponent<UIPanel>();
-				}
-			}
-			return mPanel;
-		}
-	}
 
 	// Center pivot: the widget spans half its size on each side of its position.
 	public override Vector4 localSides
@@ -127,12 +105,10 @@ public class UIWidget : UIRect
 
 	public void MarkAsChanged()
 	{
-		mChanged = true;
 	}
 
 	public void RemoveFromPanel()
 	{
-		mPanel = null;
 		drawCall = null;
 	}
 
@@ -157,13 +133,6 @@ public class UIWidget : UIRect
 
 	// Fills the geometry of this widget; the base widget has none.
 	public virtual void OnFill(List<Vector3> verts, List<Vector2> uvs, List<Color> cols) { }
-
-	// Rebuilds the geometry into the given lists (what a panel does before drawing) and clears the changed flag.
-	public void UpdateGeometry(List<Vector3> verts, List<Vector2> uvs, List<Color> cols)
-	{
-		OnFill(verts, uvs, cols);
-		mChanged = false;
-	}
 
 	protected override void OnInit()
 	{

@@ -1,11 +1,8 @@
-// Stand-in for the social network layer's setup (Social, FacebookSocial, FacebookParams, FacebookShare): keeps the configuration; the network is never reached.
+// Stand-in for the social network layer's setup (Social, FacebookSocial, FacebookParams, FacebookShare): takes the configuration; the network is never reached.
 public static class Social
 {
-	static FacebookSocial network;
-
 	public static void init(FacebookSocial social)
 	{
-		network = social;
 	}
 }
 
@@ -16,11 +13,8 @@ public class FacebookParams
 
 public class FacebookSocial
 {
-	readonly FacebookParams parameters;
-
 	public FacebookSocial(FacebookParams parameters)
 	{
-		this.parameters = parameters;
 	}
 }
 

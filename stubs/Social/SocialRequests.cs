@@ -13,7 +13,6 @@ public class SocialRequests
 
 	public class Request
 	{
-		public string id;
 	}
 
 	public class ObjectRequest

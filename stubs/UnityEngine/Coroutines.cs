@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's coroutine types: Coroutine, the yield instructions and AsyncOperation; the engine loop (EngineLoop) resumes them.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -17,7 +16,6 @@ namespace UnityEngine
 		internal object waitingFor;
 		internal int yieldFrame;
 		internal float yieldTime;
-		internal float yieldRealtime;
 		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -38,10 +36,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -58,60 +52,16 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-
-		public float waitTime { get; set; }
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-			until = Time.realtimeSinceStartup + time;
-		}
-
-		public override bool keepWaiting => Time.realtimeSinceStartup < until;
-	}
-
-	public class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting => !predicate();
-	}
-
-	public class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting => predicate();
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		bool finished;
 
 		public bool isDone => finished;
 		public float progress => finished ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-
-		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
 		{
 			finished = true;
-			completed?.Invoke(this);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine player's main loop: the host drives frames; this calls the script methods by name, runs coroutines and Invoke timers, and carries out Destroy at the end of the frame.
+// Stand-in for the Unity engine player's main loop: the host drives frames; this calls the script methods by name, runs coroutines and carries out Destroy at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,17 +9,8 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		class PendingInvoke
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float time;
-			public float repeatRate;
-		}
-
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 		static string persistentDataPath = "";
@@ -52,7 +43,6 @@ namespace UnityEngine
 				if (b.running && b.started && !b.destroyed) Call(b, "Update");
 			}
 			RunCoroutines(false);
-			RunInvokes();
 			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (b.running && b.started && !b.destroyed) Call(b, "LateUpdate");
@@ -69,7 +59,6 @@ namespace UnityEngine
 			}
 			gameObjects.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			pendingDestroys.Clear();
 			SceneManager.ResetState();
 			Time.ResetTime();
@@ -109,13 +98,6 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(b.GetType(), name);
 			if (m == null || m.GetParameters().Length != 0) return;
 			if (Invoke(b, m, null) is IEnumerator routine) StartCoroutine(b, routine);
-		}
-
-		internal static object CallMessage(MonoBehaviour b, string name, object value)
-		{
-			MethodInfo m = FindMethod(b.GetType(), name);
-			if (m == null) return null;
-			return Invoke(b, m, m.GetParameters().Length == 0 ? null : new[] { value });
 		}
 
 		static object Invoke(MonoBehaviour b, MethodInfo m, object[] args)
@@ -219,7 +201,6 @@ namespace UnityEngine
 					Call(b, "OnDisable");
 				}
 				StopCoroutines(b);
-				CancelInvokes(b, null);
 				if (b.awakened) Call(b, "OnDestroy");
 			}
 			c.gameObject.components.Remove(c);
@@ -294,7 +275,6 @@ namespace UnityEngine
 				co.waitingFor = current;
 				co.yieldFrame = Time.frameCount;
 				co.yieldTime = Time.time;
-				co.yieldRealtime = Time.realtimeSinceStartup;
 				return;
 			}
 		}
@@ -302,12 +282,10 @@ namespace UnityEngine
 		static bool IsReady(Coroutine co, bool endOfFrame)
 		{
 			object w = co.waitingFor;
-			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame || Time.frameCount <= co.yieldFrame) return false;
 			switch (w)
 			{
 				case WaitForSeconds s: return Time.time >= co.yieldTime + s.seconds;
-				case WaitForSecondsRealtime r: return Time.realtimeSinceStartup >= co.yieldRealtime + r.waitTime;
 				case Coroutine other: return other.done;
 				case AsyncOperation op: return op.isDone;
 				case CustomYieldInstruction custom: return !custom.keepWaiting;
@@ -326,32 +304,6 @@ namespace UnityEngine
 					continue;
 				}
 				if (IsReady(co, endOfFrame)) Step(co);
-			}
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeatRate)
-		{
-			invokes.Add(new PendingInvoke { owner = owner, method = method, time = Time.time + delay, repeatRate = repeatRate });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (PendingInvoke i in invokes.ToArray())
-			{
-				if (!invokes.Contains(i) || i.time > Time.time) continue;
-				if (i.repeatRate > 0f) i.time += i.repeatRate;
-				else invokes.Remove(i);
-				if (!i.owner.destroyed) CallMessage(i.owner, i.method, null);
 			}
 		}
 	}

@@ -26,11 +26,6 @@ namespace UnityEngine.Events
 		{
 			listeners.Clear();
 		}
-
-		public int GetPersistentEventCount()
-		{
-			return 0;
-		}
 	}
 
 	public class UnityEvent : UnityEventBase

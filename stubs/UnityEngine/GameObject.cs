@@ -27,11 +27,6 @@ namespace UnityEngine
 			EngineLoop.gameObjects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components) AddComponent(type);
-		}
-
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
@@ -67,10 +62,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
 			{
-				foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-				}
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
@@ -97,12 +89,6 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c)) return c;
 			}
 			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
 		}
 
 		public T[] GetComponents<T>()
@@ -151,42 +137,6 @@ namespace UnityEngine
 				if (found != null) return found;
 			}
 			return default;
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (Component c in components.ToArray())
-			{
-				if (c is MonoBehaviour b) EngineLoop.CallMessage(b, methodName, value);
-			}
-		}
-
-		public static GameObject Find(string name)
-		{
-			bool rooted = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject go in EngineLoop.gameObjects.ToArray())
-			{
-				if (go.destroyed || go.name != parts[0]) continue;
-				if (rooted && !ReferenceEquals(go.transform.parent, null)) continue;
-				Transform t = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineLoop.gameObjects)
-			{
-				if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
-			}
-			return null;
 		}
 
 		internal GameObject CloneHierarchy(Transform parent)

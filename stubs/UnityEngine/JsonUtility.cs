@@ -45,16 +45,5 @@ namespace UnityEngine
 			if (obj == null) return "";
 			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : compact);
 		}
-
-		public static T FromJson<T>(string json)
-		{
-			return (T)FromJson(json, typeof(T));
-		}
-
-		public static object FromJson(string json, Type type)
-		{
-			if (string.IsNullOrEmpty(json)) return null;
-			return JsonSerializer.Deserialize(json, type, compact);
-		}
 	}
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
 
-		public static Matrix4x4 zero => new Matrix4x4();
-
 		public static Matrix4x4 identity
 		{
 			get
@@ -103,78 +101,12 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(
-				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector4 r = this * new Vector4(p.x, p.y, p.z, 1f);
-			return r.w != 0f ? new Vector3(r.x / r.w, r.y / r.w, r.z / r.w) : new Vector3(r.x, r.y, r.z);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				// Gauss-Jordan elimination with partial pivoting.
-				float[,] a = new float[4, 8];
-				for (int i = 0; i < 4; i++)
-				{
-					for (int j = 0; j < 4; j++) a[i, j] = this[i, j];
-					a[i, i + 4] = 1f;
-				}
-				for (int c = 0; c < 4; c++)
-				{
-					int pivot = c;
-					for (int r = c + 1; r < 4; r++)
-					{
-						if (Math.Abs(a[r, c]) > Math.Abs(a[pivot, c])) pivot = r;
-					}
-					if (a[pivot, c] == 0f) return zero;
-					for (int j = 0; j < 8; j++)
-					{
-						float t = a[c, j];
-						a[c, j] = a[pivot, j];
-						a[pivot, j] = t;
-					}
-					float d = a[c, c];
-					for (int j = 0; j < 8; j++) a[c, j] /= d;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c || a[r, c] == 0f) continue;
-						float f = a[r, c];
-						for (int j = 0; j < 8; j++) a[r, j] -= f * a[c, j];
-					}
-				}
-				Matrix4x4 inv = new Matrix4x4();
-				for (int i = 0; i < 4; i++)
-				{
-					for (int j = 0; j < 4; j++) inv[i, j] = a[i, j + 4];
-				}
-				return inv;
-			}
 		}
 
 		public override string ToString()

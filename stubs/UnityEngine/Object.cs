@@ -75,11 +75,6 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsAlive(obj)) EngineLoop.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -89,31 +84,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return Instantiate(original, parent, false);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			T copy = Instantiate(original);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			if (go != null) go.transform.SetParent(parent, worldPositionStays);
-			return copy;
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Instantiate(original);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			if (go != null)
-			{
-				go.transform.position = position;
-				go.transform.rotation = rotation;
-			}
-			return copy;
 		}
 
 		public static Object Instantiate(Object original)

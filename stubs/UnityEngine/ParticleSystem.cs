@@ -17,25 +17,11 @@ namespace UnityEngine
 				get { return system.durationValue; }
 				set { system.durationValue = value; }
 			}
-
-			public bool loop
-			{
-				get { return system.loopValue; }
-				set { system.loopValue = value; }
-			}
 		}
 
 		float durationValue = 5f;
-		bool loopValue = true;
 
 		public MainModule main => new MainModule(this);
 		public float startLifetime { get; set; } = 5f;
-		public bool isPlaying { get; private set; }
-
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
-		public void Clear()
-		{
-		}
 	}
 }

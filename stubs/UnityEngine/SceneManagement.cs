@@ -18,21 +18,12 @@ namespace UnityEngine.SceneManagement
 		public string name => sceneName;
 		public string path => handle != 0 ? "" : null;
 		public int buildIndex => -1;
-		public bool isLoaded => handle != 0;
-		public int rootCount => handle != 0 ? SceneManager.RootObjects().Length : 0;
 
 		public bool IsValid()
 		{
 			return handle != 0;
 		}
 
-		public GameObject[] GetRootGameObjects()
-		{
-			return handle != 0 ? SceneManager.RootObjects() : new GameObject[0];
-		}
-
-		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-		public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
 		public override bool Equals(object other) => other is Scene s && s.handle == handle;
 		public override int GetHashCode() => handle;
 	}
@@ -46,12 +37,6 @@ namespace UnityEngine.SceneManagement
 		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
 		public static int sceneCount => 1;
-		public static int sceneCountInBuildSettings => 0;
-
-		internal static GameObject[] RootObjects()
-		{
-			return EngineLoop.gameObjects.FindAll(go => !go.destroyed && ReferenceEquals(go.transform.parent, null)).ToArray();
-		}
 
 		internal static void ResetState()
 		{
@@ -71,11 +56,6 @@ namespace UnityEngine.SceneManagement
 			return untitled;
 		}
 
-		public static Scene GetSceneByName(string name)
-		{
-			return name == untitled.name ? untitled : default;
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a scene to the build settings use the menu File->Build Settings...");
@@ -86,11 +66,6 @@ namespace UnityEngine.SceneManagement
 		{
 			Debug.LogError("Scene with build index: " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.\nTo add a scene to the build settings use the menu File->Build Settings...");
 			return null;
-		}
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			LoadSceneAsync(sceneName, mode);
 		}
 
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)

@@ -5,29 +5,21 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad => time;
 		public static int frameCount { get; private set; }
-		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
 		}
 
 		internal static void ResetTime()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Transform: holds local position, rotation and scale and the parent/children hierarchy; world values are computed through the parent chain.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -31,11 +30,6 @@ namespace UnityEngine
 		}
 
 		public int childCount => children.Count;
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
 
 		public IEnumerator GetEnumerator()
 		{
@@ -75,68 +69,6 @@ namespace UnityEngine
 			return b == 0f ? a : a / b;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex()
-		{
-			return ReferenceEquals(parentTransform, null) ? 0 : parentTransform.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (ReferenceEquals(parentTransform, null)) return;
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, p)) return true;
-			}
-			return false;
-		}
-
-		public Transform Find(string n)
-		{
-			Transform current = this;
-			foreach (string part in n.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in current.children)
-				{
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (next == null) return null;
-				current = next;
-			}
-			return current;
-		}
-
-		public Transform FindChild(string n)
-		{
-			return Find(n);
-		}
-
 		public Vector3 position
 		{
 			get { return ReferenceEquals(parentTransform, null) ? localPosition : parentTransform.TransformPoint(localPosition); }
@@ -166,30 +98,10 @@ namespace UnityEngine
 			get { return ReferenceEquals(parentTransform, null) ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
-
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-				return ReferenceEquals(parentTransform, null) ? local : parentTransform.localToWorldMatrix * local;
-			}
-		}
-
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 inParent = localRotation * Vector3.Scale(localScale, p) + localPosition;
 			return ReferenceEquals(parentTransform, null) ? inParent : parentTransform.TransformPoint(inParent);
-		}
-
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -197,41 +109,6 @@ namespace UnityEngine
 			Vector3 inParent = ReferenceEquals(parentTransform, null) ? p : parentTransform.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
-		}
-
-		public Vector3 InverseTransformPoint(float x, float y, float z)
-		{
-			return InverseTransformPoint(new Vector3(x, y, z));
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return TransformPoint(vector) - TransformPoint(Vector3.zero);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
 		}
 	}
 }

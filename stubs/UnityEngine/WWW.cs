@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -14,21 +13,9 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] data = new byte[0];
 		string errorText;
-		Dictionary<string, string> headers = new Dictionary<string, string>();
-
-		public string url { get; }
-
-		public WWW(string url) : this(url, null, null)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> requestHeaders)
 		{
-			this.url = url;
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) request.Content = new ByteArrayContent(postData);
 			if (requestHeaders != null)
@@ -55,11 +42,6 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
 				{
-					Dictionary<string, string> received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					received["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-					foreach (var h in response.Headers) received[h.Key] = string.Join(", ", h.Value);
-					foreach (var h in response.Content.Headers) received[h.Key] = string.Join(", ", h.Value);
-					headers = received;
 					data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
@@ -76,19 +58,11 @@ namespace UnityEngine
 
 		public bool isDone => task.IsCompleted;
 		public override bool keepWaiting => !isDone;
-		public float progress => isDone ? 1f : 0f;
 		public string error => isDone ? errorText : null;
 		public byte[] bytes => isDone ? data : new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
-		public Dictionary<string, string> responseHeaders => isDone ? headers : new Dictionary<string, string>();
 
 		public void Dispose()
 		{
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s).Replace("%20", "+");
 		}
 
 		public static string UnEscapeURL(string s)
