@@ -17,6 +17,10 @@ public class ApiPendingActions
 	/// Seconds before actions that are still queued after a request are sent again.
 	/// </summary>
 	private const float RETRY_SECONDS = 5f;
+	/// <summary>
+	/// The player made on the device whose queue waits for the server's player.
+	/// </summary>
+	private const string STORAGE_OFFLINE_PLAYER_ID = "pending.offlinePlayerId";
 
 	private string _player_id;
 	private PendingActions_PlayerHolder _holder;
@@ -61,25 +65,37 @@ public class ApiPendingActions
 
 	/// <summary>
 	/// Binds the queue to this player. A queue kept for a player made on the device is carried over
-	/// to the server's player that replaces it, so nothing done offline before the first sign-in is
-	/// lost.
+	/// to the server's player that replaces it, in this run or a later one, so nothing done offline
+	/// before the first sign-in is lost. By then Api.updatePlayer has stored the server's player in
+	/// place of the device's one, so the device player's id is kept on the device for this.
 	/// </summary>
 	public void setPlayerId(string playerId)
 	{
 		if (string.IsNullOrEmpty(playerId) || playerId == _player_id)
 			return;
 
-		PendingActions_PlayerHolder previous = _holder;
-		bool carry_over = previous != null && ApiOnline.isOfflinePlayerId(_player_id) && !ApiOnline.isOfflinePlayerId(playerId);
-
 		_player_id = playerId;
 		_holder = null;
 		PendingActions_PlayerHolder holder = getHolder();
 
-		if (carry_over && previous.hasPendingActions())
+		string offline_id = KeyValue.readString(STORAGE_OFFLINE_PLAYER_ID);
+		bool offline = ApiOnline.isOfflinePlayerId(playerId);
+		if (offline || !string.IsNullOrEmpty(offline_id))
+		{
+			KeyValue.writeString(STORAGE_OFFLINE_PLAYER_ID, offline ? playerId : string.Empty);
+			KeyValue.flush();
+		}
+		if (offline || string.IsNullOrEmpty(offline_id))
+			return;
+
+		// The device player's queue was saved signed for that player.
+		SecuredKeyValue.init(offline_id);
+		PendingActions_PlayerHolder previous = PendingActions_PlayerHolder.getFromStorage(offline_id);
+		SecuredKeyValue.init(playerId);
+		if (previous != null && previous.hasPendingActions())
 		{
 			holder.returnPendingActions(previous.takePendingActions());
-			previous.confirmDelivery();
+			new PendingActions_PlayerHolder(offline_id).save();
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -46,6 +47,24 @@ public class ApiTests : IDisposable
 		ApiPendingActions.Instance.init();
 
 		Assert.True(TestDevice.runFramesUntil(() => _server.getPlayer(player.playerId).nick == "Zebra" && !ApiPendingActions.Instance.hasPendingActions()));
+		Assert.Equal("Zebra", Api.Instance.currentPlayer.nickname);
+	}
+
+	[Fact]
+	public void ActionQueuedOfflineIsDeliveredAtTheNextRunsOnlineStart()
+	{
+		Assert.False(StartTests.runStart().online);
+		ApiPendingActions.Instance.addAction(new ChangeNicknameAction { nickname = "Zebra" });
+
+		// A new run on the same device: only what the device stored is kept.
+		EngineLoop.Reset();
+		Api.relogin();
+		_server = Backend.Server.start();
+		StartTests.Probe probe = StartTests.runStart();
+		Assert.True(probe.online);
+
+		string id = probe.player.playerId;
+		Assert.True(TestDevice.runFramesUntil(() => _server.getPlayer(id).nick == "Zebra" && !ApiPendingActions.Instance.hasPendingActions()));
 		Assert.Equal("Zebra", Api.Instance.currentPlayer.nickname);
 	}
 
