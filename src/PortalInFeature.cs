@@ -4,7 +4,9 @@
 /// </summary>
 public class PortalInFeature : StandartLayers
 {
-	public PortalInFeature() : base(createConfig("PortalIn", "portalIn", 170, LayerInfo.bottom(), noDetonation: true))
+	public const string FEATURE_NAME = "PortalIn";
+
+	public PortalInFeature() : base(createConfig(FEATURE_NAME, "portalIn", 170, LayerInfo.bottom(), noDetonation: true))
 	{
 	}
 }

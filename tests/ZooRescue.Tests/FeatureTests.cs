@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// Board features as Match3Config.init registers them, played through the match-3 core: a layer
-/// (jam) and a piece (an animal moved down to the ball, LevelTutorial_TaskAnimals).
+/// (jam), a piece (an animal moved down to the ball, LevelTutorial_TaskAnimals) and a portal.
 /// </summary>
 public class FeatureTests
 {
@@ -72,5 +72,26 @@ public class FeatureTests
 		Assert.Equal(19, core.game_status.moves);
 		Assert.Equal(0, core.game_status.aims.aimParts[0].remaining);
 		core.algorithm.table.forEach((cell, p) => Assert.False(cell.fruit != null && cell.fruit.type == animal, "animal left at " + p));
+	}
+
+	[Fact]
+	public void Portal_CellUnderTheExit_FillsFromAboveTheEntrance()
+	{
+		UnityEngine.Random.InitState(23);
+		// As in the jam test the 1s clear the bottom row at x 0..2; the exit of portal 1 is at
+		// (2,1), right over a cleared cell, and its entrance at (4,4).
+		string table = board(5, 6, new Dictionary<string, char>() { { "0,0", '1' }, { "1,0", '1' }, { "2,1", '1' } });
+		ShuffleMatch3Core core = startGame("{\"moves\":20,\"colors\":5,\"table\":" + table
+			+ ",\"portalIn\":[\"00000\",\"00001\",\"00000\",\"00000\",\"00000\",\"00000\"]"
+			+ ",\"portalOut\":[\"00000\",\"00000\",\"00000\",\"00000\",\"00100\",\"00000\"]"
+			+ ",\"tasks\":[{\"type\":\"Fruits\",\"count\":50}]}");
+		Table cells = core.algorithm.table;
+		int entranceFruit = cells.getCell2(4, 4).fruit.ID;
+		int aboveEntranceFruit = cells.getCell2(4, 5).fruit.ID;
+
+		Assert.True(core.swipe.swipe(new Point(2, 1), new Point(2, 0)));
+
+		Assert.Equal(entranceFruit, cells.getCell2(2, 1).fruit.ID);
+		Assert.Equal(aboveEntranceFruit, cells.getCell2(4, 4).fruit.ID);
 	}
 }
