@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A GGButton with a caption, an optional price in coins and an icon place at its right side.
 /// The caption label is the one set in the prefab, else the first CandyLabel below the button.

@@ -18,20 +18,9 @@ public class Core_Input
 		core = newCore;
 	}
 
-	public bool isSwipeEnabled
-	{
-		get { return swipeEnabled; }
-	}
-
 	public void enableSwipe()
 	{
 		swipeEnabled = true;
-	}
-
-	public void disableSwipe()
-	{
-		swipeEnabled = false;
-		setClickPoint(null);
 	}
 
 	void setClickPoint(PointPtr point)

@@ -29,26 +29,6 @@ public class FriendsPicker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The friends shown under the current search.
-	/// </summary>
-	public List<SocialFriend> getVisibleFriends()
-	{
-		if (_filter.Length == 0)
-			return new List<SocialFriend>(_friends);
-		return _friends.FindAll(friend => friend.name != null
-			&& friend.name.IndexOf(_filter, System.StringComparison.OrdinalIgnoreCase) >= 0);
-	}
-
-	public void setSelected(SocialFriend friend, bool selected)
-	{
-		if (selected)
-			_selected.Add(friend);
-		else
-			_selected.Remove(friend);
-		notifySelectAll();
-	}
-
-	/// <summary>
 	/// Selects everyone, or clears the selection when everyone was selected already.
 	/// </summary>
 	public void selectAll()

@@ -15,11 +15,6 @@ public class Line
 		this.end = end;
 	}
 
-	public bool isHorizontal
-	{
-		get { return begin.y == end.y; }
-	}
-
 	public int size()
 	{
 		return System.Math.Abs(end.x - begin.x) + System.Math.Abs(end.y - begin.y) + 1;

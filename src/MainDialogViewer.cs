@@ -34,11 +34,6 @@ public class MainDialogViewer : MonoBehaviour
 		}
 	}
 
-	public bool isShowing
-	{
-		get { return dialog != null; }
-	}
-
 	private void Awake()
 	{
 		if (nextButton != null)

@@ -6,8 +6,4 @@ public class PointPtr : Point
 	public PointPtr(Point point) : base(point.x, point.y)
 	{
 	}
-
-	public PointPtr(int x, int y) : base(x, y)
-	{
-	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The match-3 game of one level: the algorithm extension that owns the turn loop and its parts

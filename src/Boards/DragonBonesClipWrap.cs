@@ -6,10 +6,5 @@ namespace Boards
 	public class DragonBonesClipWrap
 	{
 		public DragonBonesClip clip;
-
-		public DragonBonesClipWrap(DragonBonesClip clip)
-		{
-			this.clip = clip;
-		}
 	}
 }

@@ -9,10 +9,5 @@ namespace Boards
 	public class MultiLayer
 	{
 		public readonly List<int> parts = new List<int>();
-
-		public int count
-		{
-			get { return parts.Count; }
-		}
 	}
 }
