@@ -490,6 +490,8 @@ public class Api {
     {
         JSONObject request = new JSONObject();
         Instance.apiAuthRequest("/play/reset-progress/", request, delegate (bool success, JSONType json) {
+            if (success)
+                LevelManager.Instance.clearBestScores();
             callback(success);
         });
     }

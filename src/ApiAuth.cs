@@ -198,14 +198,18 @@ public class ApiAuth
 	}
 
 	/// <summary>
-	/// Friends come from the social network, so a player who is not logged in to it has none; the
-	/// social stand-in lists nobody either way.
+	/// Friends come from the social network, so a player who is not logged in to it has none.
 	/// </summary>
 	private void loadFriends(CallbackVoid done)
 	{
-		FirstSession.logFirstSessionStep(FirstSessionEvent.Loading_Friends_VendorDone);
-		FirstSession.logFirstSessionStep(FirstSessionEvent.Loading_FriendsDone);
-		done();
+		FriendsManager.Instance.load(isSocialLoggedIn, delegate
+		{
+			FirstSession.logFirstSessionStep(FirstSessionEvent.Loading_Friends_VendorDone);
+		}, delegate
+		{
+			FirstSession.logFirstSessionStep(FirstSessionEvent.Loading_FriendsDone);
+			done();
+		});
 	}
 
 	/// <summary>

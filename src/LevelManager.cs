@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Sources.Economics.PiggyEvent;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +8,7 @@ using UnityEngine;
 /// passed, level n at index n - 1, so the next level is their count plus 1), scores, and opening
 /// the map of a collection. A level passed for the first time goes to the server as a
 /// LevelPassedAction (its score is also paid in coins); a better score on a replay is kept on the
-/// device in KeyValue.
+/// device in KeyValue until a progress reset.
 /// </summary>
 public class LevelManager
 {
@@ -165,6 +166,7 @@ public class LevelManager
 		data.score = score;
 		data.piggyCoins = piggyCoins;
 		ApiPendingActions.Instance.addAction(new LevelPassedAction(data));
+		PiggyEventManager.Instance.onPiggyCoinsAdded(piggyCoins);
 		Statistics2.logLevelUp(playerNextLevel);
 
 		GrowUpEventManager.Instance.onLevelPassed();
@@ -183,6 +185,15 @@ public class LevelManager
 		if (player != null && player.isMe)
 			score = Mathf.Max(score, KeyValue.readInt(bestScoreKey(levelId)));
 		return score;
+	}
+
+	/// <summary>
+	/// The progress was reset on the server: the best scores kept on the device go with it.
+	/// </summary>
+	public void clearBestScores()
+	{
+		for (int levelId = 1; levelId <= getMaxLevelId(); levelId++)
+			KeyValue.deleteKey(bestScoreKey(levelId));
 	}
 
 	/// <summary>

@@ -237,6 +237,24 @@ namespace Backend
 					player.approveTask((int)Json.num(data, "taskId"), (int)Json.num(data, "serverId"), Json.num(data, "timer"));
 					changed = true;
 					return ok();
+				case "/friends/get/":
+				{
+					// The players held under the social ids asked for (their "social:<service>:<id>" keys).
+					JsonArray friends = new JsonArray();
+					foreach (JsonNode n in data["ids"] as JsonArray ?? new JsonArray())
+					{
+						foreach (KeyValuePair<string, string> k in _player_by_auth_token)
+						{
+							if (n is JsonValue v && v.TryGetValue(out string sid) && k.Key.StartsWith("social:") && k.Key.EndsWith(":" + sid))
+							{
+								JsonObject f = _players[k.Value].toJson();
+								f["sid"] = sid;
+								friends.Add(f);
+							}
+						}
+					}
+					return ok(new JsonObject { ["friends"] = friends });
+				}
 				case "/friends/use-referral/":
 				{
 					string token = Json.str(data, "token");

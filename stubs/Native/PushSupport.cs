@@ -1,15 +1,18 @@
-// Stand-in for the native push permission bridge: permission is never given, and asking answers no.
+// Stand-in for the native push permission bridge: permission is given when the game asks for it, and not before.
 using UnityEngine;
 
 public static class PushSupport
 {
+	static bool given;
+
 	public static bool hasGivenPermissions()
 	{
-		return false;
+		return given;
 	}
 
 	public static void askForPermissions()
 	{
-		Debug.Log("[PushSupport] push permission asked: not given");
+		given = true;
+		Debug.Log("[PushSupport] push permission asked: given");
 	}
 }

@@ -5,7 +5,8 @@ using Xunit;
 /// <summary>
 /// The game server client (Api, ApiPendingActions) against the server's stand-in: the device
 /// known again by its auth token, actions made offline delivered once the server answers, and a
-/// progress reset. The first sign-in and going offline are StartTests' (the loading chain).
+/// progress reset (also of the best scores kept on the device). The first sign-in and going
+/// offline are StartTests' (the loading chain).
 /// </summary>
 public class ApiTests : IDisposable
 {
@@ -85,5 +86,20 @@ public class ApiTests : IDisposable
 		Assert.Equal(0, _server.getPlayer(id).coins);
 		Assert.Empty(Api.Instance.currentPlayer.level);
 		Assert.Equal(0, Api.Instance.currentPlayer.coins);
+	}
+
+	[Fact]
+	public void ResetProgressClearsTheBestScoreKeptOnTheDevice()
+	{
+		_server = Backend.Server.start();
+		TestDevice.signIn();
+		LevelManager.Instance.setLevelScore(1, 150, 0);
+
+		bool? result = null;
+		Api.Instance.resetProgress(delegate (bool success) { result = success; });
+		Assert.True(TestDevice.runFramesUntil(() => result != null));
+
+		Assert.True(result);
+		Assert.Equal(0, LevelManager.Instance.getPlayerScore(Api.Instance.currentPlayer, 1));
 	}
 }

@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Sources.Economics.PiggyEvent;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The economy managers as the game's own code joins them: lives spent by the lives route and
 /// given back on a win, lives refilling with time, coins spent through BuyInnerProductRoute, the
-/// daily bonus, and the level progress. Each test plays an offline player of its own, with the
-/// settings kept in a fresh folder.
+/// daily bonus, the level progress, and the piggy bank's analytics. Each test plays an offline
+/// player of its own, with the settings kept in a fresh folder.
 /// </summary>
 public class ManagersTests : IDisposable
 {
@@ -203,6 +204,36 @@ public class ManagersTests : IDisposable
 		Assert.Equal(levels.getCollectionByLevel(levels.getMaxLevelId()).id, levels.getLevelCollectionId(levels.getMaxLevelId()));
 		Assert.Equal(0, levels.getLevelCollectionId(levels.getMaxLevelId() + 1));
 		Assert.False(levels.isNoMoreLevel());
+	}
+
+	private class PiggyLog : Statistics2Provider
+	{
+		public readonly List<string> events = new List<string>();
+
+		public override void logEvent(string eventName, StatisticsParameters parameters)
+		{
+			if (eventName == "Piggy Bank Event")
+				events.Add(parameters.ToString());
+		}
+	}
+
+	[Fact]
+	public void PiggyBankLogsEnoughCoinsReachedOnce()
+	{
+		PiggyLog log = new PiggyLog();
+		Statistics2.addProvider(log);
+		PiggyEventManager.Instance.startPiggyEvent();
+		player.piggyCoins = 900;
+
+		// Two levels won in the event, as LevelScene plays them: the bank holds 1000, then 1100.
+		for (int i = 0; i < 2; i++)
+		{
+			PiggyEventManager.Instance.onLevelStart();
+			LevelManager.Instance.setLevelScore(LevelManager.Instance.playerNextLevel, 100, PiggyEventManager.Instance.getGeneratedPiggyCoinsForLevel());
+		}
+
+		Assert.Equal(1100, player.piggyCoins);
+		Assert.Single(log.events, e => e.Contains("EnoughCoinsReached"));
 	}
 
 	[Fact]

@@ -1,9 +1,10 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The outside services' stand-ins as the game's own code reaches them: the store answers a
-/// purchase as not made.
+/// purchase as not made; messaging's token and the push permission take a push to the server.
 /// </summary>
 public class StandInTests : IDisposable
 {
@@ -35,6 +36,31 @@ public class StandInTests : IDisposable
 			Assert.False(string.IsNullOrEmpty(result.paymentId));
 			Assert.Equal(coins, Api.Instance.currentPlayer.coins);
 			Assert.Empty(server.getPlayer(player.playerId).pendingPayments);
+		}
+		finally
+		{
+			server.stop();
+		}
+	}
+
+	[Fact]
+	public void LivesPushReachesTheServerInAnUnaidedRun()
+	{
+		Backend.Server server = Backend.Server.start();
+		try
+		{
+			// The start as the engine player makes it, from the first scene's Launcher; the launch
+			// reminders reach the server on the way.
+			new GameObject("Launcher").AddComponent<Launcher>();
+			Assert.True(TestDevice.runFramesUntil(() => server.getPlayer(Api.Instance.currentPlayer.playerId)?.plannedPushes.Count > 0));
+			string id = Api.Instance.currentPlayer.playerId;
+
+			bool? started = null;
+			new LivesRoute(null).startUseLifeRoute(delegate (bool success) { started = success; });
+
+			Assert.True(started);
+			// "lives": the type of the push for the time the lives are full again.
+			Assert.True(TestDevice.runFramesUntil(() => server.getPlayer(id).plannedPushes.Exists(p => (string)p["pushTypeId"] == "lives")));
 		}
 		finally
 		{

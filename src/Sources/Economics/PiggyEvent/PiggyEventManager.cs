@@ -146,6 +146,20 @@ namespace Sources.Economics.PiggyEvent
 			return _level_coins;
 		}
 
+		/// <summary>
+		/// A won level put its coins in the bank. The coins only grow within an event, so the bank
+		/// first holding enough to buy it out, and becoming full, are each logged once.
+		/// </summary>
+		public void onPiggyCoinsAdded(int coins)
+		{
+			if (coins <= 0)
+				return;
+			if (piggyCoins - coins < Min_Coins_To_Buy && hasEnoughPiggyCoins())
+				AnalyticsManager.Instance.logPiggyBankEvent(PiggyBankAnalyticsEvents.EnoughCoinsReached);
+			if (piggyCoins - coins < Max_Coins && hasMaximumPiggyCoins())
+				AnalyticsManager.Instance.logPiggyBankEvent(PiggyBankAnalyticsEvents.BecameFullBank);
+		}
+
 		private void finish(bool broken)
 		{
 			PiggyFinishEventAction action = new PiggyFinishEventAction();
