@@ -74,7 +74,7 @@ public class ApiTests : IDisposable
 	{
 		_server = Backend.Server.start();
 		string id = TestDevice.signIn().playerId;
-		ApiPendingActions.Instance.addAction(new LevelPassedAction(new ScoreData { level = 0, score = 900 }));
+		LevelManager.Instance.setLevelScore(1, 900, 0);
 		Assert.True(TestDevice.runFramesUntil(() => _server.getPlayer(id).level.Count == 1));
 
 		bool? result = null;
@@ -86,20 +86,6 @@ public class ApiTests : IDisposable
 		Assert.Equal(0, _server.getPlayer(id).coins);
 		Assert.Empty(Api.Instance.currentPlayer.level);
 		Assert.Equal(0, Api.Instance.currentPlayer.coins);
-	}
-
-	[Fact]
-	public void ResetProgressClearsTheBestScoreKeptOnTheDevice()
-	{
-		_server = Backend.Server.start();
-		TestDevice.signIn();
-		LevelManager.Instance.setLevelScore(1, 150, 0);
-
-		bool? result = null;
-		Api.Instance.resetProgress(delegate (bool success) { result = success; });
-		Assert.True(TestDevice.runFramesUntil(() => result != null));
-
-		Assert.True(result);
 		Assert.Equal(0, LevelManager.Instance.getPlayerScore(Api.Instance.currentPlayer, 1));
 	}
 }
