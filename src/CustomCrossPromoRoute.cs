@@ -19,15 +19,20 @@ public class CustomCrossPromoRoute
     CallbackVoid callback)
   {
     var promoGames = Api.Instance.promoGames.getZone("custom");
+    // A candidate's miniRoute invokes the callback itself when it declines; those calls are dropped
+    // while the next one is tried, so the chain goes on once: when a shown promo closes, or below.
+    bool trying = true;
     foreach (var promoGame in promoGames)
     {
-      // Each candidate's miniRoute invokes the callback itself when it declines, so with several
-      // matching entries the callback can run more than once.
       if (customRoutes.ContainsKey(promoGame.customId)
-        && customRoutes[promoGame.customId].miniRoute(scene, args, callback))
-          return true;
+        && customRoutes[promoGame.customId].miniRoute(scene, args, () => { if (!trying) callback.Invoke(); }))
+      {
+        trying = false;
+        return true;
+      }
     }
     
+    callback.Invoke();
     return false;
   }
 

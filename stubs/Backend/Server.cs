@@ -348,7 +348,7 @@ namespace Backend
 			{
 				player = new PlayerRecord
 				{
-					playerId = (_next_player++).ToString() + _random.Next(100000, 999999),
+					playerId = (_next_player++).ToString() + _random.Next(1000000, 9999999),
 					authToken = Guid.NewGuid().ToString("N"),
 					created = t,
 					previousLaunch = t,
@@ -378,7 +378,18 @@ namespace Backend
 				["token"] = session,
 				["a_token"] = player.authToken,
 				["serverTime"] = t,
+				["promo"] = promo(),
 			});
+		}
+
+		/// <summary>
+		/// The promo section of the sign-in answer, from promo.json next to the program: the games by
+		/// id and the ids each zone shows.
+		/// </summary>
+		static JsonNode promo()
+		{
+			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "promo.json"));
+			return JsonNode.Parse(text, null, new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip });
 		}
 
 		// ---- push service ----
@@ -393,7 +404,12 @@ namespace Backend
 				case "/planPush/":
 					if (request["pushes"] is JsonArray pushes)
 						foreach (JsonNode p in pushes)
-							if (p is JsonObject o) player.plannedPushes.Add((JsonObject)o.DeepClone());
+							if (p is JsonObject o)
+							{
+								// A push replaces the one of its type still waiting.
+								player.plannedPushes.RemoveAll(w => pushType(w) == pushType(o));
+								player.plannedPushes.Add((JsonObject)o.DeepClone());
+							}
 					break;
 				case "/cancelPush/":
 				{

@@ -5,8 +5,9 @@ using Xunit;
 
 /// <summary>
 /// What the game changes on the device reaching the server stand-in and coming back in its answers:
-/// the pending actions of the piggy bank event, and a paid store purchase (PaymentsManager.buyProduct,
-/// the server's status check and acceptance) crediting what the product gives.
+/// the pending actions of the piggy bank event, a paid store purchase (PaymentsManager.buyProduct,
+/// the server's status check and acceptance) crediting what the product gives, and a push planned
+/// again (LifeManager.useLife) replacing the one the server holds.
 /// </summary>
 public class ServerSyncTests : IDisposable
 {
@@ -79,6 +80,30 @@ public class ServerSyncTests : IDisposable
 		finally
 		{
 			PaymentProvider.testAnswerPaid = false;
+			server.stop();
+		}
+	}
+
+	[Fact]
+	public void ReplannedLivesPushReplacesTheWaitingOne()
+	{
+		Backend.Server server = Backend.Server.start();
+		try
+		{
+			Assert.True(StartTests.runStart().online);
+			string id = Api.Instance.currentPlayer.playerId;
+			// The device's push token arrives (the reminders queued at the start go out with it), then
+			// each life spent plans the full-lives push again.
+			UCoreNative.Instance.setPushNotificationToken("device-token");
+			LifeManager.Instance.useLife();
+			LifeManager.Instance.useLife();
+			Assert.True(TestDevice.runFramesUntil(() => server.requests.FindAll(r => r == "/planPush/").Count == 3));
+
+			Assert.Single(server.getPlayer(id).plannedPushes, p => (string)p["pushTypeId"] == "lives");
+		}
+		finally
+		{
+			UCoreNative.pushToken = null;
 			server.stop();
 		}
 	}
