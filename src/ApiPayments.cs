@@ -76,12 +76,13 @@ public class ApiPayments
 	}
 
 	/// <summary>
-	/// Asks how the payment of a store purchase stands. An answer the client does not know reads as
-	/// NoInfo, so the caller asks again.
+	/// Asks how the payment of a store purchase stands: by its payment id, or, for a purchase the store
+	/// restored (it has none), by its transaction and product. An answer the client does not know reads
+	/// as NoInfo, so the caller asks again.
 	/// </summary>
 	public void isTransactionFinished(PaymentsManager.PaymentResult payment, Action<bool, TransactionStatus> callback)
 	{
-		if (!ApiOnline.isOnline || payment == null || string.IsNullOrEmpty(payment.paymentId))
+		if (!ApiOnline.isOnline || payment == null || (string.IsNullOrEmpty(payment.paymentId) && string.IsNullOrEmpty(payment.transactionId)))
 		{
 			callback(false, TransactionStatus.NoInfo);
 			return;
@@ -96,6 +97,8 @@ public class ApiPayments
 			_products_by_payment.TryGetValue(payment.paymentId, out product_id);
 		if (product_id != null)
 			data.set("productId", product_id);
+		if (payment.product != null && payment.product.price != null)
+			data.set("price", (float)payment.product.price.amount);
 
 		Api.Instance.apiAuthRequest(STATUS_URL, data, delegate(bool success, JSONType result)
 		{

@@ -71,6 +71,10 @@ public class LoadGame {
 		LifeManager.Instance.init ();
 		CoinsManager.Instance.init ();
 		PaymentsManager.Instance.init();
+		// A purchase the store holds paid but never checked (the game stopped first) goes to the
+		// server's check that PaymentRoute makes for a new one; a finished one then waits in the
+		// player's pending payments, which ProcessPendingPaymentsRoute delivers when the map opens.
+		PaymentsManager.Instance.setPendingCallback(result => ApiPayments.Instance.isTransactionFinished(result, delegate { }));
 		BoosterManager.Instance.init ();
 		RequestsManager.Instance.init ();
 		DailyBonusManager.Instance.init ();

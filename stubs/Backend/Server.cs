@@ -25,6 +25,7 @@ namespace Backend
 		readonly Dictionary<string, string> _player_by_auth_token = new Dictionary<string, string>();
 		readonly Dictionary<string, string> _player_by_session = new Dictionary<string, string>();
 		readonly Dictionary<string, PlayerRecord.Payment> _payments = new Dictionary<string, PlayerRecord.Payment>();
+		readonly Dictionary<string, string> _payment_by_transaction = new Dictionary<string, string>();
 		readonly List<JsonObject> _level_events = new List<JsonObject>();
 		readonly Random _random = new Random();
 		long _next_payment_id = 1000000;
@@ -285,12 +286,22 @@ namespace Backend
 
 		/// <summary>
 		/// A payment is paid once the game reports the store's transaction for it; it then waits in
-		/// the player's pending payments until accepted.
+		/// the player's pending payments until accepted. A transaction pays once: reported again, it
+		/// stands for its payment; reported without a payment id (a purchase the store restored), it
+		/// first gets a payment of its own.
 		/// </summary>
 		string paymentStatus(PlayerRecord player, JsonObject data, ref bool changed)
 		{
 			PlayerRecord.Payment p;
 			string id = Json.str(data, "paymentId") ?? "";
+			string transaction = Json.str(data, "transactionId");
+			if (transaction != null && _payment_by_transaction.ContainsKey(transaction))
+				id = _payment_by_transaction[transaction];
+			else if (transaction != null && id == "")
+			{
+				id = (_next_payment_id++).ToString();
+				_payments[id] = new PlayerRecord.Payment { paymentId = id, productId = Json.str(data, "productId"), playerId = player.playerId, price = Json.real(data, "price") };
+			}
 			if (!_payments.TryGetValue(id, out p) || p.playerId != player.playerId)
 				return "Failed";
 			if (p.delivered)
@@ -300,6 +311,7 @@ namespace Backend
 				if (string.IsNullOrEmpty(Json.str(data, "transactionId")))
 					return "NoInfo";
 				p.paid = true;
+				_payment_by_transaction[transaction] = p.paymentId;
 				if (p.productId == null) p.productId = Json.str(data, "productId");
 				player.pendingPayments.Add(p);
 				changed = true;

@@ -1,6 +1,7 @@
-// Stand-in for the store billing service (Google Play / App Store in-app purchases): keeps the registered products; every purchase ends as not made unless a test sets testAnswerPaid.
+// Stand-in for the store billing service (Google Play / App Store in-app purchases): keeps the registered products; every purchase ends as not made unless a test sets testAnswerPaid. A paid purchase not yet confirmed is kept on the device (under persistentDataPath), so the store hands it to the pending callback at a later start on the same device.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class PaymentProvider
@@ -25,10 +26,18 @@ public class PaymentProvider
 		public string transactionId;
 	}
 
-	// The store's own record of a product; it carries the transaction id of the purchase not yet confirmed.
+	// The store's own record of a product; it carries the transaction id of the purchase not yet confirmed, kept in a file of the device.
 	public class StoreProduct : INativeProduct
 	{
-		public string transactionId;
+		public string productId;
+
+		public string transactionId
+		{
+			get { return File.Exists(path) ? File.ReadAllText(path) : null; }
+			set { if (value == null) File.Delete(path); else File.WriteAllText(path, value); }
+		}
+
+		string path => Path.Combine(Application.persistentDataPath, "store-" + productId + ".txt");
 	}
 
 	// Test-only switch: nothing in the game or the host sets it; a test may, to have purchases answer paid.
@@ -64,7 +73,7 @@ public class PaymentProvider
 		foreach (var product in products.Values)
 		{
 			if (product.nativeProduct == null)
-				product.nativeProduct = new StoreProduct();
+				product.nativeProduct = new StoreProduct { productId = product.id };
 		}
 		isSupported = true;
 		Debug.Log("[PaymentProvider] store ready with " + products.Count + " products");

@@ -82,4 +82,48 @@ public class ServerSyncTests : IDisposable
 			server.stop();
 		}
 	}
+
+	[Fact]
+	public void PaidPurchaseLeftUncheckedIsCreditedOnceAtTheNextStart()
+	{
+		Backend.Server server = Backend.Server.start();
+		try
+		{
+			Assert.True(StartTests.runStart().online);
+			int coins = Api.Instance.currentPlayer.coins;
+			PaymentProvider.testAnswerPaid = true;
+			PaymentsManager.PaymentResult paid = null;
+			PaymentsManager.Instance.buyProduct(ProductId.getInAppProduct(ProductId.InApp_Coins1), new PaymentParams(RefererCategory.ChooseLevelScene), r => paid = r);
+			TestDevice.runFramesUntil(() => paid != null);
+			PaymentProvider.testAnswerPaid = false;
+			Assert.False(paid.canceled);
+
+			// The game stops before the server's check; a new run on the same device.
+			EngineLoop.Reset();
+			Assert.True(StartTests.runStart().online);
+			Assert.True(TestDevice.runFramesUntil(() => Api.Instance.currentPlayer.pendingPayments.Count == 1));
+			Assert.Null(PaymentProvider.Instance.getTransactionId(paid.storeProduct));
+			// Delivered as ProcessPendingPaymentsRoute does when the map (not in this build) opens.
+			bool? accepted = null;
+			ApiPayments.Instance.acceptPaymentId(Api.Instance.currentPlayer.pendingPayments[0], ok => accepted = ok);
+			TestDevice.runFramesUntil(() => accepted != null);
+			Assert.True(accepted);
+			int credited = coins + PricelistManager.Instance.getCoinsQuantityById(ProductId.InApp_Coins1, PricelistManager.Type.Payments);
+			Assert.Equal(credited, Api.Instance.currentPlayer.coins);
+
+			EngineLoop.Reset();
+			Assert.True(StartTests.runStart().online);
+			// Time for a check, had the store handed the purchase again.
+			int frame = Time.frameCount + 100;
+			TestDevice.runFramesUntil(() => Time.frameCount >= frame);
+			Assert.Equal(credited, Api.Instance.currentPlayer.coins);
+			Assert.Empty(Api.Instance.currentPlayer.pendingPayments);
+			Assert.Equal(new[] { 1 }, Api.Instance.currentPlayer.paymentHistory.ToArray());
+		}
+		finally
+		{
+			PaymentProvider.testAnswerPaid = false;
+			server.stop();
+		}
+	}
 }
