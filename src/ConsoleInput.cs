@@ -50,6 +50,8 @@ public class ConsoleInput : ShuffleMatch3Input
 	
 	void onWin()
 	{
+		// The win is signalled inside the winning swipe, before this input counts it; the core has counted it.
+		moves_made = manager.gameRunner.movesMade;
 		endGame();
 	}
 	

@@ -54,6 +54,18 @@ public class Match3CoreTests : IDisposable
 	}
 
 	[Fact]
+	public void SolveLevel_WonRun_ReportsTheMovesItPlayed()
+	{
+		UnityEngine.Random.InitState(7);
+		TestDevice.signIn();
+
+		SolverLevelResult result = SolverApi.solveLevel("{\"moves\":30,\"colors\":4,\"table\":" + openBoard(7, 7)
+			+ ",\"tasks\":[{\"type\":\"Fruits\",\"count\":3}]}");
+
+		Assert.Equal(1, result.moves);
+	}
+
+	[Fact]
 	public void SolveLevel_AimOutOfReach_Gives200()
 	{
 		UnityEngine.Random.InitState(3);
