@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Lesson for "11-Level": a guided four-in-a-row fish match, then a highlight on the order panel.
+/// Lesson for "11-Level": a guided match that opens a fish shell, then a highlight on the order panel.
 /// </summary>
 public class LevelTutorial_taskShell : LevelTutorial
 {
@@ -44,7 +44,7 @@ public class LevelTutorial_taskShell : LevelTutorial
     {
         tutorial_status.startTutorial();
 
-        // Swipes (4,6) to (4,5), completing row 5 from x=1 to 4 with (1,5), (2,5) and (3,5).
+        // Swipes (4,6) to (4,5), matching (2,5) and (3,5); the match opens the shell at (1,5).
         GameMove move = new GameMove(
             new Point(4, 5),
             new Point(4, 6),

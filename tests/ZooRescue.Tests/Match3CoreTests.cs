@@ -98,6 +98,23 @@ public class Match3CoreTests : IDisposable
 	}
 
 	[Fact]
+	public void FirstLevel_TutorialMove_IsAMatchOnTheShippedBoard()
+	{
+		// LevelTutorial_HowToPlay guides (2,5) to (2,4), to match (0,4) and (1,4).
+		LevelInfo info = LevelManager.Instance.getLevelById(1);
+		ShuffleMatch3Core core = startGame(info);
+		Table table = core.algorithm.table;
+		int left = table.getCell2(0, 4).fruit.ID;
+		int middle = table.getCell2(1, 4).fruit.ID;
+
+		Assert.True(core.swipe.swipe(new Point(2, 5), new Point(2, 4)));
+
+		Assert.Equal(info.moves - 1, core.game_status.moves);
+		Assert.NotEqual(left, table.getCell2(0, 4).fruit.ID);
+		Assert.NotEqual(middle, table.getCell2(1, 4).fruit.ID);
+	}
+
+	[Fact]
 	public void FourInARow_MakesALineFruit_WhoseDetonationClearsItsRow()
 	{
 		UnityEngine.Random.InitState(5);

@@ -71,7 +71,7 @@ public class WorldTests : IDisposable
 		Assert.NotSame(world.root, copy.root);
 		Assert.Equal(world.idObjects.Count, copy.idObjects.Count);
 
-		Assert.Equal(new List<int> { 1, 2 }, holder.tasks.days.ConvertAll(d => d.dayId));
+		Assert.Equal(new List<int> { 1, 2, 3, 4 }, holder.tasks.days.ConvertAll(d => d.dayId));
 		SerTask aviary = holder.tasks.getTaskById(4);
 		Assert.Equal("giraffe-aviary", aviary.groupId);
 		Assert.Equal(600000L, aviary.getTimerTime());
