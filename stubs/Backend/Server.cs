@@ -244,9 +244,10 @@ namespace Backend
 					JsonArray friends = new JsonArray();
 					foreach (JsonNode n in data["ids"] as JsonArray ?? new JsonArray())
 					{
+						string sid = (string)n;
 						foreach (KeyValuePair<string, string> k in _player_by_auth_token)
 						{
-							if (n is JsonValue v && v.TryGetValue(out string sid) && k.Key.StartsWith("social:") && k.Key.EndsWith(":" + sid))
+							if (k.Key.StartsWith("social:") && k.Key.EndsWith(":" + sid))
 							{
 								JsonObject f = _players[k.Value].toJson();
 								f["sid"] = sid;
@@ -326,7 +327,7 @@ namespace Backend
 				return "AlreadyPurchased";
 			if (!p.paid)
 			{
-				if (string.IsNullOrEmpty(Json.str(data, "transactionId")))
+				if (string.IsNullOrEmpty(transaction))
 					return "NoInfo";
 				p.paid = true;
 				_payment_by_transaction[transaction] = p.paymentId;

@@ -152,8 +152,6 @@ namespace Sources.Economics.PiggyEvent
 		/// </summary>
 		public void onPiggyCoinsAdded(int coins)
 		{
-			if (coins <= 0)
-				return;
 			if (piggyCoins - coins < Min_Coins_To_Buy && hasEnoughPiggyCoins())
 				AnalyticsManager.Instance.logPiggyBankEvent(PiggyBankAnalyticsEvents.EnoughCoinsReached);
 			if (piggyCoins - coins < Max_Coins && hasMaximumPiggyCoins())
