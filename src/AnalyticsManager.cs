@@ -455,6 +455,10 @@ public class AnalyticsManager
 
 	public static void relogin() {
 		LevelAnalyticsManager.relogin();
+		if (instance != null) {
+			UCoreNative.Instance.signalOnOpenAppWithExtraData.RemoveListener(instance.onOpenAppWithExtraData);
+			UCoreNative.Instance.signalOnInstallWithReferrer.RemoveListener(instance.logInstallReferrer);
+		}
 		// The next Instance access builds a fresh manager, which reads stored stats again on init.
 		instance = null;
 	}
