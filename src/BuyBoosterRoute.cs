@@ -84,11 +84,12 @@ public class BuyBoosterRoute
 
 	private void callCallback(bool success)
 	{
-		if (_last_callback != null)
-		{
-			_last_callback(success);
-		}
-		// Cleared after invoking, so the callback may start a new route.
+		CallbackSuccess callback = _last_callback;
+		// Cleared before invoking, so the callback may start a new route.
 		_last_callback = null;
+		if (callback != null)
+		{
+			callback(success);
+		}
 	}
 }
