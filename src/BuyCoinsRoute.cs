@@ -123,10 +123,11 @@ public class BuyCoinsRoute
 
 	private void callCallback(bool success)
 	{
-		if (_last_callback != null)
-		{
-			_last_callback(success);
-		}
+		CallbackSuccess callback = _last_callback;
 		_last_callback = null;
+		if (callback != null)
+		{
+			callback(success);
+		}
 	}
 }
