@@ -70,6 +70,9 @@ public class ConsoleInput : ShuffleMatch3Input
 			return;
 		}
 		
+		if (ended)
+			return;
+		
 		moves_made ++;
 		
 		// The run is capped at 100 moves, matching the move count ConsoleSolver gives the level.
@@ -83,7 +86,7 @@ public class ConsoleInput : ShuffleMatch3Input
 	{
 		// Runs the whole game synchronously in one call; nextMove returns false once the game
 		// ended or no move can be made.
-		while (nextMove())
+		while (nextMove() && !ended)
 		{
 			moves_made++;
 			
