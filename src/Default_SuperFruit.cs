@@ -218,9 +218,12 @@ public class Default_SuperFruit
 	private void detonateMagicFruitWithDefinedColor(int delay, Point point, int color, FruitReplacement replacements = null)
 	{
 		Dictionary<int, List<Point>> dictionary = groupFruitsByColor();
-		// Throws if no fruit of that colour is eligible, since the key only exists once a fruit
-		// was grouped.
-		List<Point> points = dictionary[color];
+		// The key only exists once a fruit was grouped, so an absent colour yields no targets.
+		List<Point> points;
+		if (!dictionary.TryGetValue(color, out points))
+		{
+			points = new List<Point>();
+		}
 		detonateMagicFruits(delay, point, points, null, replacements, true, false);
 	}
 
