@@ -34,6 +34,11 @@ public class DialogOverlay : MonoBehaviour {
     /// </summary>
     bool hide_started;
 
+    /// <summary>
+    /// True while the active widget is shrinking; advances are ignored until it has finished.
+    /// </summary>
+    bool hiding;
+
     public void hideAndRemove(CallbackVoid callback)
     {
         // The backdrop fade and the widget shrink run together, and the object is destroyed only
@@ -65,7 +70,12 @@ public class DialogOverlay : MonoBehaviour {
         }
         else
         {
-            activeWidget.hide(callback);
+            hiding = true;
+            activeWidget.hide(() =>
+            {
+                hiding = false;
+                callback();
+            });
             // Cleared right away so a second advance during the shrink does not hide the same
             // widget again.
             activeWidget = null;
@@ -74,6 +84,9 @@ public class DialogOverlay : MonoBehaviour {
 
     void showNextScene()
     {
+        if (hiding)
+            return;
+
         if(next_scene < dialog.scenes.Count)
         {
             var scene = dialog.scenes[next_scene];
