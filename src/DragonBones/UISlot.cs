@@ -348,7 +348,7 @@ public class UISlot : Slot {
 			for (int i2 = 0, iOffset = 0, iFF = 0, l3 = vertexCount; i2 < l3; ++i2, iOffset += 2) {
 
 				_vertices[i2].x = data2[vOffset + iOffset] * xL + _ffdVertices[iFF++];
-				_vertices[i2].y = -(data2[vOffset + iOffset + 1] * yL + _ffdVertices[iFF++]);
+				_vertices[i2].y = data2[vOffset + iOffset + 1] * yL + _ffdVertices[iFF++];
 				_vertices2[i2].x = _vertices[i2].x;
 				_vertices2[i2].y = _vertices[i2].y;
 			}
