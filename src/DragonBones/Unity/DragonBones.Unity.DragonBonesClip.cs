@@ -18,7 +18,7 @@ namespace DragonBones.Unity
 			// callers must treat a negative duration as "no clip".
 			if (parentFile) {
 				var armatureData = parentFile.armatureData;
-				if (armatureData != null ) {
+				if (armatureData != null && clipName != null) {
 					AnimationData animationData;
 					armatureData.animations.TryGetValue (clipName, out animationData);
 					if (animationData != null) {
