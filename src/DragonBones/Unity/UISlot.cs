@@ -408,9 +408,8 @@ namespace DragonBones.Unity{
                 for (int i = 0, iV = 0, iF = 0; i < vertexCount; ++i)
                 {
                     this._vertices[i].x = floatArray[vertexOffset+(iV++)] * scale + _ffdVertices[iF++];
-                    // Y is negated for unweighted deformed vertices, while the weighted path keeps
-                    // the sign.
-                    this._vertices[i].y = -(floatArray[vertexOffset+(iV++)] * scale + _ffdVertices[iF++]);
+                    // Y keeps its sign for unweighted deformed vertices, as the weighted path does.
+                    this._vertices[i].y = floatArray[vertexOffset+(iV++)] * scale + _ffdVertices[iF++];
                     this._vertices2[i].x = _vertices[i].x;
                     this._vertices2[i].y = _vertices[i].y;
                 }
