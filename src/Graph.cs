@@ -11,7 +11,7 @@ public class Graph : JSONSupport {
     
     public int currentDay;
     /// <summary>
-    /// IDs start at 1 and only increase within one instance; fromJSON does not move this counter.
+    /// IDs start at 1 and only increase within one instance; fromJSON moves this counter past loaded IDs.
     /// </summary>
     private int nextId = 1;
     private readonly Dictionary<int, GraphVertex> vertex = new Dictionary<int, GraphVertex>();
@@ -186,17 +186,17 @@ public class Graph : JSONSupport {
     public List<GraphPoint> getPossiblePoints(GraphPoint point, int level=3) {
         Dictionary<int, GraphPoint> result = new Dictionary<int, GraphPoint>();
         Dictionary<int, int> wasThere = new Dictionary<int, int>();
-        Stack<PointPair> queue = new Stack<PointPair>();
+        Queue<PointPair> queue = new Queue<PointPair>();
         
-        queue.Push(new PointPair(point.a.ID, 1));
-        queue.Push(new PointPair(point.b.ID, 1));
+        queue.Enqueue(new PointPair(point.a.ID, 1));
+        queue.Enqueue(new PointPair(point.b.ID, 1));
 
         while (queue.Count > 0) {
-            PointPair p = queue.Pop(); 
+            PointPair p = queue.Dequeue(); 
             int next_level = p.level + 1;
             int current_id = p.id;
-            // A vertex reached twice at different depths is expanded only at the first visit, so
-            // depth limits depend on pop order.
+            // A vertex reached twice is expanded only at the first visit, which in breadth-first
+            // order is at its smallest depth.
             if (!wasThere.ContainsKey(current_id)) {
                 GraphVertex current = getVertex(current_id);
                 wasThere[current_id] = 1;
@@ -211,7 +211,7 @@ public class Graph : JSONSupport {
                     }
                     
                     if (next_level < level && !wasThere.ContainsKey(next_id)) { //Идем глубже, если не посещали
-                        queue.Push(new PointPair(next_id, next_level));
+                        queue.Enqueue(new PointPair(next_id, next_level));
                     }
                 }
             } 
@@ -238,6 +238,7 @@ public class Graph : JSONSupport {
         List <GraphVertex> arr = JSONArray.read<GraphVertex>(obj.getArray("a"));
         foreach (var v in arr) {
             vertex[v.ID] = v;
+            if (v.ID >= nextId) nextId = v.ID + 1;
         }
     }
 
