@@ -112,13 +112,12 @@ public class GraphAStar {
     }
 
     /// <summary>
-    /// A vertex on the end edge closes a route: its score plus the straight distance to the end
-    /// point. Example: f 4.0 at vertex a, end point 1.5 away, route length 5.5.
+    /// A vertex on the end edge closes a route: its g-score plus the straight distance to the end
+    /// point. Example: g 4.0 at vertex a, end point 1.5 away, route length 5.5.
     /// </summary>
     private void checkIfPathFound(GraphVertex v, float fscore) {
         if (v.ID == end.a.ID || v.ID == end.b.ID) {
-            // For start vertices fscore is only the heuristic, so the candidate here skips their
-            // distance from the start point.
+            // Callers pass the g-score here, so adding the end distance gives the route length.
             fscore += Vector3.Distance(v.position, end.point);
             if (shortest_route < 0 || shortest_route > fscore) {
                 shortest_route = fscore;
@@ -164,8 +163,8 @@ public class GraphAStar {
         var fScoreb = heuristic_cost_estimate(vb);
         setFScrore(va.ID, fScorea);
         setFScrore(vb.ID, fScoreb);
-        checkIfPathFound(va, fScorea);
-        checkIfPathFound(vb, fScoreb);
+        checkIfPathFound(va, gScore[va.ID]);
+        checkIfPathFound(vb, gScore[vb.ID]);
 
         while (openSet.Count > 0) {
             GraphVertex current = getNextVertex();
@@ -206,7 +205,7 @@ public class GraphAStar {
                                 var fscore = tentative_g_score + heuristic_cost_estimate(neighbor);
                                 cameFrom[id] = current; //Как мы сюда попали?
                                 setFScrore(id, fscore);
-                                checkIfPathFound(neighbor, fscore);
+                                checkIfPathFound(neighbor, tentative_g_score);
                             }
                         }
                     }
