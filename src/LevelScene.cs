@@ -341,6 +341,8 @@ public class LevelScene : GameScene
 	{
 		BoosterManager.Instance.signalBoosterSelected.RemoveListener(onBoosterUsed);
 		BoosterManager.Instance.signalInitiateBoosterBuyPopUp.RemoveListener(onOpenBuyBoosterPopUp);
+		BoosterManager.Instance.signalBoosterUsed.RemoveListener(boosterWasUsed);
+		BoosterManager.Instance.signalBoosterSelected.RemoveListener(stopOrPausePulseBooster);
 
 		// The core and input are torn down with the scene, so they must not be used after disable.
 		manager.destroy();
