@@ -29,7 +29,7 @@ public class Player : PlayerShort
     public long createdLocal;  // real first game launch, UTC, seconds
     public long previousLaunch;  // previous game launch, UTC, seconds
     /// <summary>
-    /// dailybonusDay is read from JSON but toJSON never writes it, so it does not survive a save
+    /// dailybonusDay is read from JSON and written by toJSON, so it survives a save
     /// and reload.
     /// </summary>
     public int dailybonusDay;  // current day of daily bonus
@@ -110,6 +110,7 @@ public class Player : PlayerShort
         obj.set("prev_launch", previousLaunch);
         obj.set("referral", JSONArray.toArray(referral));
         obj.set("tasks", CompletedTask.toArray(completedTasks));
+        obj.set("dailybonusDay", dailybonusDay);
         obj.set("day", finishedDay);
         obj.set("allowRewardedVideo", allowRewardedVideo);
         obj.set("isDailyBonus", isDailyBonus);
