@@ -22,7 +22,7 @@ public class PopUpPurchaseItem : MonoBehaviour {
     /// filled.
     /// </summary>
     public void init(SaleItemsView.Item item) {
-        Sprite icon = new Sprite ();
+        Sprite icon = null;
         switch (item.state) {
         case PurchaseModeState.Booster:
             icon = BoosterManager.Instance.getSpriteByBooster(item.boosterId);
