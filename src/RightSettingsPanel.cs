@@ -29,6 +29,8 @@ public class RightSettingsPanel : MonoBehaviour
     private static CallbackVoid vn;
     private static CallbackVoid vo;
 
+    private bool panelListenersAdded;
+
     void Start()
     {
         // Social buttons are optional and null-checked; the other buttons must be assigned or
@@ -157,13 +159,15 @@ public class RightSettingsPanel : MonoBehaviour
                 socialLogOut.gameObject.SetActive(false);
             }
         }
-        helpButton.signalOnClick.AddListener(onHelpClick);
-        rateButton.signalOnClick.AddListener(onRateClick);
-        changeNameButton.signalOnClick.AddListener(onChangeNameClick);
+        if (!panelListenersAdded)
+        {
+            panelListenersAdded = true;
+            helpButton.signalOnClick.AddListener(onHelpClick);
+            rateButton.signalOnClick.AddListener(onRateClick);
+            changeNameButton.signalOnClick.AddListener(onChangeNameClick);
+        }
 
         // вывод состояния нотификаций
         setNotificationLabelText();
-
-        languageSettingsButton.signalOnClick.AddListener(onLanguageClick);
     }
 }
