@@ -34,10 +34,13 @@ public class ScorePanel : MonoBehaviour {
 	[SerializeField] public GameObject basicAnimation;
 
 	/// <summary>
-	/// Screen width in UI units for a fixed 620-unit height, taken once at construction; e.g.
+	/// Screen width in UI units for a fixed 620-unit height, read from the current screen; e.g.
 	/// 1920x1080 gives about 1102.
 	/// </summary>
-	readonly float screenWidth = 620f / Screen.height * Screen.width;
+	float screenWidth
+	{
+		get { return 620f / Screen.height * Screen.width; }
+	}
 
 	UTweenManager _tween;
 	/// <summary>
