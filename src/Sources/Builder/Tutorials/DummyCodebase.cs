@@ -813,7 +813,9 @@ public class BannerAds {
         public Banner getBanner() {
             if (hasFill()) {
                 // A dequeued banner stays out of the queue until it is released.
-                return banners.Dequeue();
+                Banner banner = banners.Dequeue();
+                banner.retain();
+                return banner;
             } else {
                 return null;
             }
