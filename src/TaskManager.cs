@@ -470,16 +470,16 @@ public class TaskManager {
 
 	/// <summary>
 	/// The current day is the first unfinished one, so dayId - 1 is taken as the day just finished.
-	/// This relies on consecutive day ids. The callback fires only after both popups close.
+	/// This relies on consecutive day ids. The callback fires only after the popups close.
 	/// </summary>
 	public void checkDayFinished(CallbackSuccess callback) {
 		SerTaskDay day = getCurrentDay();
 		Player player = Api.Instance.currentPlayer;
-		if (player == null || day == null) {
+		if (player == null || (day == null && _tasks.days.Count == 0)) {
 			callback(false);
 			return;
 		}
-		var finished_day = day.dayId - 1;
+		var finished_day = day != null ? day.dayId - 1 : _tasks.days[ _tasks.days.Count - 1 ].dayId;
 
 		if (player.finishedDay < finished_day) {
 			var action = new FinishDayAction();
@@ -491,6 +491,10 @@ public class TaskManager {
 
 			CompleteDayPopUp.create(GameScene.activeScene, par, popup => {
 				popup.signalOnClose.AddListener(() => {
+					if (day == null) {
+						callback(true);
+						return;
+					}
 					// Fires between the completion popup closing and the new-day popup opening.
 					signalOnNewDay.Invoke(day.dayId);
 					NewDayPopUp.create(GameScene.activeScene, popup2 => {
@@ -523,6 +527,8 @@ public class TaskManager {
 				TasksActionViewer.Instance.showTaskActions(actions, () => {
 					callback(true);
 				});
+			} else {
+				callback(false);
 			}
 		} else {
 			callback(false);
