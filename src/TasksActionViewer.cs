@@ -56,9 +56,10 @@ public class TasksActionViewer : MonoBehaviour
         // pending, so a second call does not repeat them.
         if (callback != null)
         {
-            onTasksFinished();
-            callback();
+            CallbackVoid finishedCallback = callback;
             callback = null;
+            onTasksFinished();
+            finishedCallback();
         }
 
         // The hook is skipped for edit-mode runs, because picking a new variant of a done task is
