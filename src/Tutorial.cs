@@ -30,9 +30,9 @@ public class Tutorial : MonoBehaviour
     private static readonly float[] GirlY = {
         GirlY_Top,
         GirlY_Center,
-        GirlX_Bottom,
-        GirlY_UpperEdge,
         GirlY_Bottom_Center,
+        GirlY_Bottom,
+        GirlY_UpperEdge,
     };
 
     public TutorialContent content;
@@ -122,7 +122,7 @@ public class Tutorial : MonoBehaviour
         }
 
         var hintPosition = config.hintPosition;
-        if(hintPosition != TutorialHintPosition.Default)
+        if(hintPosition != TutorialHintPosition.Default && hintPosition != TutorialHintPosition.NoArrow)
         {
             var yPos = GirlY[(int)hintPosition];
             var girl_parent = tutorial.content.girlPrefab.parent.transform;
