@@ -22,8 +22,8 @@ public class Tutorial_LevelClick
     }
 
     /// <summary>
-    /// Undoes what showTasksButton set up: visitor heroes back on, overlay and input block removed,
-    /// task icon click hook cleared.
+    /// Undoes what showTasksButton and showLevelOverlay set up: visitor heroes back on, overlay and
+    /// input block removed, task icon and play button click hooks cleared.
     /// </summary>
     private void disableActiveTutorial()
     {
@@ -32,6 +32,7 @@ public class Tutorial_LevelClick
         if(scene != null)
         {
             scene.taskIcon.hookOnClick = null;
+            scene.playButton.hookOnClick = null;
         }
     }
 
@@ -65,6 +66,7 @@ public class Tutorial_LevelClick
         FirstSession.logFirstSessionStep(FirstSessionEvent.Task1_PopUpOpened_UnknownSkip);
         FirstSession.logFirstSessionStep(FirstSessionEvent.Task1_Start_UnknownSkip);
         FirstSession.logFirstSessionStep(FirstSessionEvent.Level2_OpenTutorial_AfterTask);
+        disableActiveTutorial();
         showNextLevelTutorial();
     }
 
