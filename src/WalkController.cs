@@ -51,7 +51,7 @@ public class WalkRoute {
         }
 
         if (!startPointReached) {
-            if (!onScreen && !controller.isVisibleIsoPoint(nextPoint)) {
+            if (controller.canTeleport && !onScreen && !controller.isVisibleIsoPoint(nextPoint)) {
                 controller.teleport(nextPoint);
                 current_pos = nextPoint;
             }
@@ -69,7 +69,7 @@ public class WalkRoute {
         if (keyPoints.Count > 0) {
             //Если дошли до какой-то точки, переходим к следующей
             if (nextVertex != null) {
-                if (!onScreen && !controller.isVisibleScreenPoint(nextVertex.screenPosition)) {
+                if (controller.canTeleport && !onScreen && !controller.isVisibleScreenPoint(nextVertex.screenPosition)) {
                     controller.teleport(nextVertex.position);
                     current_pos = nextVertex.position;
                 }
@@ -94,7 +94,7 @@ public class WalkRoute {
         }
 
         //Конечная точка
-        if (!onScreen && !controller.isVisibleScreenPoint(trace.endPoint.screenPoint)) {
+        if (controller.canTeleport && !onScreen && !controller.isVisibleScreenPoint(trace.endPoint.screenPoint)) {
             controller.teleport(trace.endPoint.point);
             current_pos = trace.endPoint.point;
         }
