@@ -72,6 +72,7 @@ public class WorldHerosController {
 		heroes.Clear();
 		if (_worldVisitors != null) {
 			_worldVisitors.destroyVisitors();
+			_worldVisitors = null;
 		}
 	}
 
