@@ -146,6 +146,7 @@ public class WorldRenderer : MonoBehaviour
             Destroy(world.root.groupTransform.gameObject);
             drawn = false;
             world = null;
+            day_id = -1;
             baker.Destroy();
             NGUITools.DestroyChildren(worldUIRoot.transform);
         }
@@ -269,12 +270,12 @@ public class WorldRenderer : MonoBehaviour
     }
 
     /// <summary>
-    /// Propagates only on change. day_id starts at -1, so the first call always applies. Requires
-    /// world to be drawn.
+    /// Propagates only on change. day_id starts at -1, so the first call always applies. Does
+    /// nothing while world is not set.
     /// </summary>
     public void setDayId(int newDayId)
     {
-        if (day_id != newDayId)
+        if (day_id != newDayId && world != null)
         {
             day_id = newDayId;
             world.root.setDayId(day_id);
