@@ -8,7 +8,8 @@ using Xunit;
 /// <summary>
 /// The zoo map's data and tasks as the game's own code joins them: WorldHolder reading the shipped
 /// world, tasks and dialogs, TaskManager spending stars on tasks, running a construction timer and
-/// speeding it up with coins, finishing a day, and a visitor's way found on the world's graph.
+/// speeding it up with coins, finishing a day, a visitor's way found on the world's graph, and
+/// a hero's shortest way and walk destinations on a graph.
 /// Each test plays an offline player of its own, with the settings kept in a fresh folder.
 /// </summary>
 public class WorldTests : IDisposable
@@ -199,5 +200,42 @@ public class WorldTests : IDisposable
 		Assert.NotNull(trace);
 		Assert.Equal(8, trace.track[0].ID);
 		Assert.Contains(trace.track, v => v.ID == 7);
+	}
+
+	[Fact]
+	public void HeroTakesTheShorterWayRoundToAPointMidEdge()
+	{
+		// Standing near a, the hero heads for the middle of the edge b-c: straight on to b is
+		// 10 + 5, round by c is 2.4 + 5.
+		Graph graph = new Graph();
+		GraphVertex a = graph.createVertex(new Vector3(0, 0, 0));
+		GraphVertex b = graph.createVertex(new Vector3(11, 0, 0));
+		GraphVertex c = graph.createVertex(new Vector3(1, 0, 1));
+		graph.connectVertex(a, b);
+		graph.connectVertex(b, c);
+		graph.connectVertex(a, c);
+
+		GraphTrace trace = graph.buildTrace(new GraphPoint(a, b, new Vector3(1, 0, 0)), new GraphPoint(b, c, new Vector3(6, 0, 0.5f)), 1);
+
+		Assert.Equal(new List<GraphVertex> { c, a }, trace.track);
+	}
+
+	[Fact]
+	public void HeroWalkDestinationsReachTwoEdgesBeyondBothEndsOfItsEdge()
+	{
+		Graph graph = new Graph();
+		List<GraphVertex> chain = new List<GraphVertex>();
+		for (int i = 0; i < 6; i++)
+		{
+			chain.Add(graph.createVertex(new Vector3(i, 0, 0)));
+			if (i > 0)
+				graph.connectVertex(chain[i - 1], chain[i]);
+		}
+
+		List<GraphPoint> points = graph.getPossiblePoints(new GraphPoint(chain[2], chain[3], new Vector3(2.5f, 0, 0)));
+
+		Assert.Equal(6, points.Count);
+		Assert.Contains(points, p => p.b == chain[0]);
+		Assert.Contains(points, p => p.b == chain[5]);
 	}
 }
