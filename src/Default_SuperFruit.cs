@@ -163,19 +163,19 @@ public class Default_SuperFruit
 		{
 			Point point;
 			Fruit fruit = null;
-			Point point2;
+			Point partnerPoint;
 			if (type == StandartFruitType.Super)
 			{
 				// point is always the super piece and fruit its swap partner, whichever cell held
 				// which.
 				point = info.swipe;
-				point2 = info.to;
+				partnerPoint = info.to;
 				fruit = info.toCell.fruit;
 			}
 			else
 			{
 				point = info.to;
-				point2 = info.swipe;
+				partnerPoint = info.swipe;
 				fruit = info.swipeCell.fruit;
 			}
 			if (fruit.type == StandartFruitType.Super)
@@ -183,7 +183,7 @@ public class Default_SuperFruit
 				if (detonate)
 				{
 					// Super+super clears every cell on the board.
-					detonateMagicAll(0, point, point2);
+					detonateMagicAll(0, point, partnerPoint);
 				}
 				return true;
 			}
@@ -275,16 +275,16 @@ public class Default_SuperFruit
 	private Dictionary<Point, int> getSuperDetonationDelay(int delay, Point superPoint, List<Point> points)
 	{
 		Dictionary<Point, int> dictionary = new Dictionary<Point, int>();
-		float num = 360f;
+		float minAngle = 360f;
 		foreach (Point point in points)
 		{
 			float angleBetweenPoints = algorithm.table.getAngleBetweenPoints(superPoint, point);
-			num = Math.Min(angleBetweenPoints, num);
+			minAngle = Math.Min(angleBetweenPoints, minAngle);
 			dictionary[point] = delay + Mathf.RoundToInt(angleBetweenPoints / 10f * 25f);
 		}
-		foreach (Point point2 in points)
+		foreach (Point point in points)
 		{
-			dictionary[point2] -= Mathf.RoundToInt(num);
+			dictionary[point] -= Mathf.RoundToInt(minAngle);
 		}
 		return dictionary;
 	}
@@ -294,9 +294,9 @@ public class Default_SuperFruit
 		Dictionary<Point, float> dictionary = new Dictionary<Point, float>();
 		foreach (Point point in points)
 		{
-			float num = Vector2.Distance(superPoint, point);
+			float distance = Vector2.Distance(superPoint, point);
 			// Ray scale is distance divided by 4.7, so a cell 4.7 away gets a full 700 ray.
-			dictionary[point] = num / 4.7f;
+			dictionary[point] = distance / 4.7f;
 		}
 		return dictionary;
 	}
@@ -308,16 +308,16 @@ public class Default_SuperFruit
 
 	private void replaceAndDetonateSuperPoints(int delay, Dictionary<Point, int> delays, List<Point> points, FigureDetonation info, FruitReplacement replacements, Point detonationCenter, CellDetonationAnimationArguments animationArguments = null)
 	{
-		for (int num = 0; num < points.Count; num++)
+		for (int i = 0; i < points.Count; i++)
 		{
-			Point point = points[num];
+			Point point = points[i];
 			Cell cell = algorithm.table.getCell(point);
 			Fruit fruit = cell.fruit;
 			if (beforeReplacingPoint != null)
 			{
 				beforeReplacingPoint.Invoke(point, delay, detonationCenter, info);
 			}
-			Fruit fruit2 = null;
+			Fruit replacement = null;
 			// Pieces count down one step more for each row closer to y 0, measured against width,
 			// so rows blast in turn.
 			int detonation_delay = algorithm.table.width - point.y + 1;
@@ -325,8 +325,8 @@ public class Default_SuperFruit
 			// a countdown if they have none.
 			if (cell.fruit.type == StandartFruitType.Normal)
 			{
-				fruit2 = replacements(detonation_delay);
-				cell.fruit = fruit2;
+				replacement = replacements(detonation_delay);
+				cell.fruit = replacement;
 			}
 			else if (cell.fruit.delayedDetonation == 0)
 			{
@@ -335,7 +335,7 @@ public class Default_SuperFruit
 			StateChange action = StateChange.create(DefaultFruitStates.DetonateSuperReplace, point, 100, delay + delays[point], fruit.ID, new Default_DetonateInfo
 			{
 				animationArguments = animationArguments,
-				replacementFruit = fruit2
+				replacementFruit = replacement
 			});
 			info.addAnimationAction(point, action);
 		}
@@ -355,28 +355,27 @@ public class Default_SuperFruit
 		Fruit fruit = cell.fruit;
 		cell.fruit = null;
 		comboUtils.core.calculateDetonation.processFigurePoint(info, center, delay, 0);
-		int num = delay;
-		Dictionary<Point, int> superDetonationDelay = getSuperDetonationDelay(num, center, points);
+		Dictionary<Point, int> superDetonationDelay = getSuperDetonationDelay(delay, center, points);
 		Dictionary<Point, float> superRayScales = getSuperRayScales(center, points);
-		int num2 = 0;
+		int latestRayStart = 0;
 		// The center lasts past the latest ray: its start offset plus that ray's length plus 800;
 		// the plain colour blast adds 1800 more for the radiance and pulse steps.
-		int num3 = 700;
+		int latestRayDuration = 700;
 		foreach (KeyValuePair<Point, int> item in superDetonationDelay)
 		{
-			int num4 = item.Value - num;
-			if (num4 > num2)
+			int rayStart = item.Value - delay;
+			if (rayStart > latestRayStart)
 			{
-				num2 = num4;
-				num3 = Mathf.RoundToInt(700f * superRayScales[item.Key]);
+				latestRayStart = rayStart;
+				latestRayDuration = Mathf.RoundToInt(700f * superRayScales[item.Key]);
 			}
 		}
-		int num5 = num2 + num3 + 800;
+		int centerDuration = latestRayStart + latestRayDuration + 800;
 		if (replacements == null)
 		{
-			num5 += 1800;
+			centerDuration += 1800;
 		}
-		StateChange action = StateChange.create(DefaultFruitStates.DetonateSuperCenter, center, num5, delay, fruit.ID);
+		StateChange action = StateChange.create(DefaultFruitStates.DetonateSuperCenter, center, centerDuration, delay, fruit.ID);
 		info.addAnimationAction(center, action);
 		int iterationCoeficient = comboUtils.getIterationCoeficient();
 		info.addPointScore(center, iterationCoeficient);
@@ -391,10 +390,10 @@ public class Default_SuperFruit
 				pointRayScales = superRayScales
 			}
 		};
-		Dictionary<Point, int> delays = addSuperRayAnimationTasks(num, superDetonationDelay, superRayScales, points, info, replacements, cellDetonationAnimationArguments, isDetonateAllFruits);
+		Dictionary<Point, int> delays = addSuperRayAnimationTasks(delay, superDetonationDelay, superRayScales, points, info, replacements, cellDetonationAnimationArguments, isDetonateAllFruits);
 		if (replacements != null)
 		{
-			replaceAndDetonateSuperPoints(num, delays, points, info, replacements, center, cellDetonationAnimationArguments);
+			replaceAndDetonateSuperPoints(delay, delays, points, info, replacements, center, cellDetonationAnimationArguments);
 		}
 		else
 		{
@@ -413,54 +412,54 @@ public class Default_SuperFruit
 	private Dictionary<Point, int> addSuperRayAnimationTasks(int delay, Dictionary<Point, int> delays, Dictionary<Point, float> pointRayScales, List<Point> points, FigureDetonation info, FruitReplacement replacements, CellDetonationAnimationArguments animationArguments = null, bool isDetonateAllFruits = false)
 	{
 		Dictionary<Point, int> dictionary = new Dictionary<Point, int>();
-		for (int num = 0; num < points.Count; num++)
+		for (int i = 0; i < points.Count; i++)
 		{
-			Point point = points[num];
+			Point point = points[i];
 			Cell cell = algorithm.table.getCell(point);
-			int num2 = delays[point];
+			int pointDelay = delays[point];
 			if (cell.fruit != null)
 			{
-				bool flag = false;
-				for (int num3 = 0; num3 < num; num3++)
+				bool nearEarlierRay = false;
+				for (int j = 0; j < i; j++)
 				{
 					// Rays within 20 of an earlier ray's start are not drawn to avoid stacking;
 					// the cell still detonates.
-					if (Math.Abs(delays[points[num3]] - delays[point]) < 20)
+					if (Math.Abs(delays[points[j]] - delays[point]) < 20)
 					{
-						flag = true;
+						nearEarlierRay = true;
 					}
 				}
-				if (!flag)
+				if (!nearEarlierRay)
 				{
-					int num4 = Mathf.RoundToInt(700f * pointRayScales[point]);
-					StateChange action = StateChange.create(DefaultFruitStates.DetonateFromSuperRay, point, num4, num2, cell.fruit.ID, new Default_DetonateInfo
+					int rayDuration = Mathf.RoundToInt(700f * pointRayScales[point]);
+					StateChange action = StateChange.create(DefaultFruitStates.DetonateFromSuperRay, point, rayDuration, pointDelay, cell.fruit.ID, new Default_DetonateInfo
 					{
 						animationArguments = animationArguments
 					});
 					info.addAnimationAction(point, action);
-					num2 += action.duration;
+					pointDelay += action.duration;
 				}
 				// The radiance and pulse steps play only for a plain colour blast, not for combos
 				// with replacements or the whole-board sweep.
 				if (replacements == null && !isDetonateAllFruits)
 				{
-					StateChange action2 = StateChange.create(DefaultFruitStates.DetonateFromSuperRadiance, point, 625, num2, cell.fruit.ID, new Default_DetonateInfo
+					StateChange radiance = StateChange.create(DefaultFruitStates.DetonateFromSuperRadiance, point, 625, pointDelay, cell.fruit.ID, new Default_DetonateInfo
 					{
 						animationArguments = animationArguments
 					});
-					info.addAnimationAction(point, action2);
-					num2 += action2.duration;
-					StateChange action3 = StateChange.create(DefaultFruitStates.DetonateFromSuperPulse, point, 800, num2, cell.fruit.ID, new Default_DetonateInfo
+					info.addAnimationAction(point, radiance);
+					pointDelay += radiance.duration;
+					StateChange pulse = StateChange.create(DefaultFruitStates.DetonateFromSuperPulse, point, 800, pointDelay, cell.fruit.ID, new Default_DetonateInfo
 					{
 						animationArguments = animationArguments
 					});
-					info.addAnimationAction(point, action3);
-					num2 += action3.duration;
+					info.addAnimationAction(point, pulse);
+					pointDelay += pulse.duration;
 				}
 			}
 			// Each point's returned delay is the time after all its animation steps, which is when
 			// it actually detonates.
-			dictionary.Add(point, num2);
+			dictionary.Add(point, pointDelay);
 		}
 		return dictionary;
 	}
@@ -474,23 +473,23 @@ public class Default_SuperFruit
 	private List<Point> findMaxFruitsOnTable()
 	{
 		Dictionary<int, List<Point>> dictionary = groupFruitsByColor();
-		List<int> list = new List<int>(dictionary.Keys);
-		if (list.Count == 0)
+		List<int> colors = new List<int>(dictionary.Keys);
+		if (colors.Count == 0)
 		{
 			return new List<Point>();
 		}
-		int num = list[0];
-		int count = dictionary[num].Count;
-		foreach (int item in list)
+		int maxColor = colors[0];
+		int count = dictionary[maxColor].Count;
+		foreach (int item in colors)
 		{
-			List<Point> list2 = dictionary[item];
+			List<Point> colorPoints = dictionary[item];
 			// >= makes the last colour among equal counts win.
-			if (list2.Count >= count)
+			if (colorPoints.Count >= count)
 			{
-				count = list2.Count;
-				num = item;
+				count = colorPoints.Count;
+				maxColor = item;
 			}
 		}
-		return dictionary[num];
+		return dictionary[maxColor];
 	}
 }
