@@ -35,8 +35,8 @@ public class BuyInnerProductAction : PendingAction
       foreach (KeyValuePair<Booster, int> boosterBenefit in product.boosterBenefits)
       {
         Booster key = boosterBenefit.Key;
-        int num = boosterBenefit.Value;
-        PendingActionsUtils.addBoosterByBoosterId(player, key, num);
+        int count = boosterBenefit.Value;
+        PendingActionsUtils.addBoosterByBoosterId(player, key, count);
       }
     }
 

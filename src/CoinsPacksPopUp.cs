@@ -52,8 +52,8 @@ public class CoinsPacksPopUp : PopUp
     {
         // Only as many rows are filled as both the prefab rows and the offer list allow, so extra
         // offers are dropped and extra rows stay unfilled.
-        int num = Math.Min(rows.Count, coinsList.Count);
-        for (int i = 0; i < num; i++)
+        int rowCount = Math.Min(rows.Count, coinsList.Count);
+        for (int i = 0; i < rowCount; i++)
         {
             CoinsPurchase coins = coinsList[i];
             CoinsPopUpOneRow coinsPopUpOneRow = rows[i];
@@ -64,8 +64,8 @@ public class CoinsPacksPopUp : PopUp
 
     private void initPacksRows(List<CoinsPopUpOneRow> rows, List<CoinsPackPurchase> coinsPackList)
     {
-        int num = Math.Min(rows.Count, coinsPackList.Count);
-        for (int i = 0; i < num; i++)
+        int rowCount = Math.Min(rows.Count, coinsPackList.Count);
+        for (int i = 0; i < rowCount; i++)
         {
             CoinsPackPurchase coinsPack = coinsPackList[i];
             CoinsPopUpOneRow coinsPopUpOneRow = rows[i];

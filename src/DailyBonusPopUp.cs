@@ -189,12 +189,12 @@ public class DailyBonusPopUp : PopUp
 
     private void showReward(DailyBonusPrize target, PrizeIcons icon, string quantity, Transform flyTo)
     {
-        int num = (int) icon;
+        int index = (int) icon;
         Sprite icon_avatar = null;
         // An icon index past the sprite list leaves the icon null instead of throwing.
-        if (num < prizeIcons.Count)
+        if (index < prizeIcons.Count)
         {
-            icon_avatar = prizeIcons[num];
+            icon_avatar = prizeIcons[index];
         }
         target.flyTo = flyTo;
         target.setIcon(icon_avatar, quantity);

@@ -82,25 +82,24 @@ public class Default_Lines
 	private void propagateLine(Point.Modifier mode, int delay, Point point, FigureDetonation info, Dictionary<Point, int> expansion, int linePropagationTime)
 	{
 		Table table = algorithm.table;
-		Point point2 = mode(new Point(table.width, table.height));
-		Point point3 = point;
+		Point boardSize = mode(new Point(table.width, table.height));
 		// mode maps width/height onto the scan axis, so the loop runs to the full board length in
 		// that axis; cells off the board return null and are skipped rather than stopping the
 		// walk.
-		for (int i = point2.x, j = 1; j < i; j++)
+		for (int i = boardSize.x, j = 1; j < i; j++)
 		{
 			Point p = mode(new Point(j, 0));
-			Point point4 = new Point(point3.x - p.x, point3.y - p.y);
-			Point point5 = new Point(point3.x + p.x, point3.y + p.y);
-			if (table.getCell(point4) != null)
+			Point behind = new Point(point.x - p.x, point.y - p.y);
+			Point ahead = new Point(point.x + p.x, point.y + p.y);
+			if (table.getCell(behind) != null)
 			{
 				// Assigning by index means a later pass (the vertical one after horizontal)
 				// overwrites a delay for the same point instead of throwing on a duplicate key.
-				expansion[point4] = delay + j * linePropagationTime;
+				expansion[behind] = delay + j * linePropagationTime;
 			}
-			if (table.getCell(point5) != null)
+			if (table.getCell(ahead) != null)
 			{
-				expansion[point5] = delay + j * linePropagationTime;
+				expansion[ahead] = delay + j * linePropagationTime;
 			}
 		}
 	}
@@ -152,12 +151,9 @@ public class Default_Lines
 			cell.fruit = null;
 			int iterationCoeficient = comboUtils.getIterationCoeficient();
 			info.addPointScore(point, iterationCoeficient, fruit);
-			int delay2 = delay;
-			FigureDetonation figureDetonation = info;
-			Point point2 = point;
 			LineDetonationInfo lineDetonationInfo = new LineDetonationInfo();
 			lineDetonationInfo.lineDirection = fruit.lineDirection;
-			createLineEffect(delay2, figureDetonation, point2, fruit.ID, lineDetonationInfo);
+			createLineEffect(delay, info, point, fruit.ID, lineDetonationInfo);
 			comboUtils.core.aims.onAimIsCollected(delay, info, point, comboUtils.Task_AimFruits, fruit.color);
 			return comboUtils.createFruitNormalResult(fruit, delay);
 		}

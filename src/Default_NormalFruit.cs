@@ -39,12 +39,12 @@ public class Default_NormalFruit
 			detonation_info = new Default_DetonateInfo();
 		}
 		detonation_info.animationArguments = animationArguments;
-		int num = DetonationTime;
+		int duration = DetonationTime;
 		if (animationArguments != null && animationArguments.isCustomAnimation && animationArguments.argument is SuperFruitDetonationAnimationArguments)
 		{
-			num = 375;
+			duration = 375;
 		}
-		StateChange action = StateChange.create(DefaultFruitStates.DetonateNormal, point, num, delay, f.ID, detonation_info);
+		StateChange action = StateChange.create(DefaultFruitStates.DetonateNormal, point, duration, delay, f.ID, detonation_info);
 		info.addAnimationAction(point, action);
 	}
 
@@ -82,8 +82,7 @@ public class Default_NormalFruit
 				}
 			}
 			removePointAsNormalFruit(delay, info, point, fruit, detonateInfo, animationArguments);
-			int delay2 = delay;
-			comboUtils.core.aims.onAimIsCollected(delay2, info, point, comboUtils.Task_AimFruits, fruit.color);
+			comboUtils.core.aims.onAimIsCollected(delay, info, point, comboUtils.Task_AimFruits, fruit.color);
 			return comboUtils.createFruitNormalResult(fruit, delay);
 		}
 		return null;

@@ -132,10 +132,10 @@ public class Default_StartingBoosters
 		}
 		URandom.shuffleArray(candidates_later);
 		// With fewer empty cells than offers, the last offers are dropped.
-		int num = Math.Min(candidates_later.Count, offers.Count);
-		if (num > 0)
+		int placed = Math.Min(candidates_later.Count, offers.Count);
+		if (placed > 0)
 		{
-			place_points = candidates_later.GetRange(0, num);
+			place_points = candidates_later.GetRange(0, placed);
 		}
 	}
 }

@@ -35,14 +35,14 @@ public class InviteFriendsPopUp
 
 	private static void markShown()
 	{
-		int num = Api.Instance.currentPlayer.launch;
+		int launch = Api.Instance.currentPlayer.launch;
 		// A launch count of 0 is stored as 1, so a stored 0 means only that the message was never
 		// shown.
-		if (num == 0)
+		if (launch == 0)
 		{
-			num = 1;
+			launch = 1;
 		}
-		KeyValue.writeInt("invite.shown", num);
+		KeyValue.writeInt("invite.shown", launch);
 	}
 
 	public static int getLastShownLaunch()

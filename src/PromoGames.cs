@@ -98,17 +98,17 @@ public class PromoGames : JSONSupport
 
   public override void fromJSON(JSONObject obj)
   {
-    JSONObject obj1 = obj.getObject("zones");
-    JSONObject obj2 = obj.getObject("games");
-    if (obj1 == null || obj2 == null)
+    JSONObject zones = obj.getObject("zones");
+    JSONObject games = obj.getObject("games");
+    if (zones == null || games == null)
       return;
     // Only the four default zones are read; any other key under "zones" is ignored.
     foreach (string defaultZone in default_zones)
     {
-      if (obj1.hasKey(defaultZone))
+      if (zones.hasKey(defaultZone))
       {
-        List<string> ids = JSONArray.readString(obj1.getArray(defaultZone));
-        readZone(defaultZone, ids, obj2);
+        List<string> ids = JSONArray.readString(zones.getArray(defaultZone));
+        readZone(defaultZone, ids, games);
       }
     }
   }

@@ -450,20 +450,20 @@ public class TaskManager {
 		g.coins = 550;
 		g.title = Translation._("Coins");
 
-		Booster b;
+		Booster startBooster;
 		List<Booster> opts = new List<Booster>();
 		opts.Add(Booster.Start_BombStripe);
 		opts.Add(Booster.Start_Moves5);
 		opts.Add(Booster.Start_Super);
-		b = URandom.getArrayRandomElement(opts);
+		startBooster = URandom.getArrayRandomElement(opts);
 
 		opts = new List<Booster>();
 		opts.Add(Booster.Bomb);
 		opts.Add(Booster.Stripes);
-		var b2 = URandom.getArrayRandomElement(opts);
+		var levelBooster = URandom.getArrayRandomElement(opts);
 
-		g.boosters[b] = 2;
-		g.boosters[b2] = 1;
+		g.boosters[startBooster] = 2;
+		g.boosters[levelBooster] = 1;
 
 		return g;
 	}
