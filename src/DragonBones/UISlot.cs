@@ -131,13 +131,13 @@ public class UISlot : Slot {
 
 				DragonBonesData data = this._meshData.parent.parent.parent;
 				// Populate from dragon data
-				short[] texturesData = data.intArray;
-				float[] data2 = data.floatArray;
+				short[] intArray = data.intArray;
+				float[] floatArray = data.floatArray;
 				// At the mesh offset the int array holds the vertex count, the triangle count, the
 				// float offset of the vertices, and from +4 the triangle indices.
-				short vertexCount = texturesData[_meshData.offset];// vertices_count
-				short trianglesCount = texturesData[_meshData.offset + 1];// triangles_count
-				int vOffset = texturesData[_meshData.offset + 2];// vertices offset
+				short vertexCount = intArray[_meshData.offset];// vertices_count
+				short trianglesCount = intArray[_meshData.offset + 1];// triangles_count
+				int vOffset = intArray[_meshData.offset + 2];// vertices offset
 				// The offset is stored in a signed short, so values past 32767 come out negative.
 				// Adding 65536 restores them, for example -1 becomes 65535.
 				if (vOffset < 0) vOffset += 65536;
@@ -145,11 +145,11 @@ public class UISlot : Slot {
 				int uvOffset = vOffset + (vertexCount * 2);
 
 				if (this._uvs == null || this._uvs.Length != vertexCount) {
-					_uvs = new Vector2[(int)vertexCount];
+					_uvs = new Vector2[vertexCount];
 				}
 				if (this._vertices == null || this._vertices.Length != vertexCount) {
-					this._vertices = new Vector3[(int)vertexCount];
-					this._vertices2 = new Vector3[(int)vertexCount];
+					this._vertices = new Vector3[vertexCount];
+					this._vertices2 = new Vector3[vertexCount];
 				}
 
 				if (triangles == null || triangles.Length != trianglesCount * 3)
@@ -158,19 +158,19 @@ public class UISlot : Slot {
 				isMesh = true;
 
 				for (int i = 0; i < vertexCount; ++i) {
-					this._vertices[i].x = data2[vOffset++] * scale;
-					this._vertices[i].y = data2[vOffset++] * scale;
+					this._vertices[i].x = floatArray[vOffset++] * scale;
+					this._vertices[i].y = floatArray[vOffset++] * scale;
 
-					this._uvs[i].x = (tr + data2[uvOffset++]*tw) / width;
+					this._uvs[i].x = (tr + floatArray[uvOffset++]*tw) / width;
 					// V is flipped. A stored v of 0 maps to the top edge of the sprite region, tt
 					// + th.
-					this._uvs[i].y = (tt + (th-data2[uvOffset++]*th)) / height;
+					this._uvs[i].y = (tt + (th-floatArray[uvOffset++]*th)) / height;
 
 					_vertices2[i] = _vertices[i];
 				}
 
 				for (int i = 0; i < trianglesCount * 3; ++i)
-					triangles[i] = texturesData[_meshData.offset + 4 + i];
+					triangles[i] = intArray[_meshData.offset + 4 + i];
 
 				// duplicate triangles to final uvs/ vertices, because independent uv array
 				if (finalVertices == null || finalVertices.Length != trianglesCount*4) {
@@ -299,58 +299,56 @@ public class UISlot : Slot {
 
 		var weight = this._meshData.weight;
 		var meshData = this._meshData.parent.parent.parent;
-		short[] texturesData = meshData.intArray;
-		float[] data2 = meshData.floatArray;
+		short[] intArray = meshData.intArray;
+		float[] floatArray = meshData.floatArray;
 
-		short vertexCount = texturesData[this._meshData.offset];
+		short vertexCount = intArray[this._meshData.offset];
 		if (weight != null) {
 			// Same signed-short correction as the vertex offset.
-			int weightOffset = texturesData[ weight.offset + 1 ];
+			int weightOffset = intArray[ weight.offset + 1 ];
 			if (weightOffset < 0 ) weightOffset += 65536;
 			// Per-vertex bone lists start after two header entries and the bone index table.
 			int boneOffset = weight.offset + 2 + weight.bones.Count;
 
 			int iF = 0;
-			for (int i2 = 0; i2 < vertexCount; ++i2) {
-				short boneCount = texturesData[ boneOffset++ ];
+			for (int i = 0; i < vertexCount; ++i) {
+				short boneCount = intArray[ boneOffset++ ];
 				float xG = 0.0f, yG = 0.0f;
 
-				for (int i3 = 0; i3 < boneCount; ++i3) {
-					short boneIndex = texturesData[ boneOffset++ ];
-					Bone bone = this._meshBones[(int)boneIndex];
+				for (int j = 0; j < boneCount; ++j) {
+					short boneIndex = intArray[ boneOffset++ ];
+					Bone bone = this._meshBones[boneIndex];
 					if (bone != null) {
 						Matrix matrix = bone.globalTransformMatrix;
-						float weight1 = data2[ weightOffset++ ];
-						float xL = data2[weightOffset++] * scale;
-						float yL = data2[weightOffset++] * scale;
+						float boneWeight = floatArray[ weightOffset++ ];
+						float xL = floatArray[weightOffset++] * scale;
+						float yL = floatArray[weightOffset++] * scale;
 						if (hasFFD) {
 							xL += _ffdVertices[iF++];
 							yL += _ffdVertices[iF++];
 						}
-						xG += (matrix.a * xL + matrix.c * yL + matrix.tx) * weight1;
-						yG += (matrix.b * xL + matrix.d * yL + matrix.ty) * weight1;
+						xG += (matrix.a * xL + matrix.c * yL + matrix.tx) * boneWeight;
+						yG += (matrix.b * xL + matrix.d * yL + matrix.ty) * boneWeight;
 					}
 				}
 
-				_vertices[i2].x = xG;
-				_vertices[i2].y = yG;
+				_vertices[i].x = xG;
+				_vertices[i].y = yG;
 
-				_vertices2[i2].x = _vertices[i2].x;
-				_vertices2[i2].y = _vertices[i2].y;
+				_vertices2[i].x = _vertices[i].x;
+				_vertices2[i].y = _vertices[i].y;
 			}
 			setFinalVertices(_vertices);
 		} else if (hasFFD) {
 
-			var xL = _armature.armatureData.scale;
-			var yL = _armature.armatureData.scale;
-			int vOffset = texturesData[ this._meshData.offset + 2 ];
+			int vOffset = intArray[ this._meshData.offset + 2 ];
 			if (vOffset < 0) vOffset += 65536;
-			for (int i2 = 0, iOffset = 0, iFF = 0, l3 = vertexCount; i2 < l3; ++i2, iOffset += 2) {
+			for (int i = 0, iOffset = 0, iF = 0; i < vertexCount; ++i, iOffset += 2) {
 
-				_vertices[i2].x = data2[vOffset + iOffset] * xL + _ffdVertices[iFF++];
-				_vertices[i2].y = data2[vOffset + iOffset + 1] * yL + _ffdVertices[iFF++];
-				_vertices2[i2].x = _vertices[i2].x;
-				_vertices2[i2].y = _vertices[i2].y;
+				_vertices[i].x = floatArray[vOffset + iOffset] * scale + _ffdVertices[iF++];
+				_vertices[i].y = floatArray[vOffset + iOffset + 1] * scale + _ffdVertices[iF++];
+				_vertices2[i].x = _vertices[i].x;
+				_vertices2[i].y = _vertices[i].y;
 			}
 			setFinalVertices(_vertices);
 		}
