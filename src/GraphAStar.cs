@@ -115,12 +115,12 @@ public class GraphAStar {
     /// A vertex on the end edge closes a route: its g-score plus the straight distance to the end
     /// point. Example: g 4.0 at vertex a, end point 1.5 away, route length 5.5.
     /// </summary>
-    private void checkIfPathFound(GraphVertex v, float fscore) {
+    private void checkIfPathFound(GraphVertex v, float route_length) {
         if (v.ID == end.a.ID || v.ID == end.b.ID) {
             // Callers pass the g-score here, so adding the end distance gives the route length.
-            fscore += Vector3.Distance(v.position, end.point);
-            if (shortest_route < 0 || shortest_route > fscore) {
-                shortest_route = fscore;
+            route_length += Vector3.Distance(v.position, end.point);
+            if (shortest_route < 0 || shortest_route > route_length) {
+                shortest_route = route_length;
                 shortest_last = v;
             }
         }

@@ -48,7 +48,6 @@ public class Tutorial : MonoBehaviour
     const float GirlY_Top = 322;
     const float GirlY_Center = -32;
     const float GirlY_Bottom_Center = -160;
-    const float GirlX_Bottom = -200;
     const float GirlY_Bottom = -200;
     private const float GirlY_UpperEdge = 145;
     
