@@ -23,22 +23,14 @@ public class Core_CalculateDetonation {
   /// </summary>
   int _calculatedScore;
   const int KEY = 17449141;
-  const int MaxScore = 150;
 
   public int calculatedScore {
     get { return _calculatedScore ^ KEY;}
     set { _calculatedScore = value ^ KEY; }
   }
 
-  /// <summary>
-  /// The running total is capped at MaxScore. For example, 140 plus 30 stores 150, and any later
-  /// positive add stays at 150.
-  /// </summary>
   public void addCalculatedScore(int scoreDiff) {
     calculatedScore += scoreDiff;
-    if (calculatedScore > MaxScore) {
-      calculatedScore = MaxScore;
-    }
   }
 
   LayerDetonationResult detonateLayers(List<LayerDetonationCalculator> list, int delay, FigureDetonation info, Point point, Cell cell, bool is_neighboor, CellDetonationAnimationArguments animationArguments = null) {

@@ -66,6 +66,21 @@ public class Match3CoreTests : IDisposable
 	}
 
 	[Fact]
+	public void LevelScore_KeepsEveryScoreTheMatchesEarn()
+	{
+		UnityEngine.Random.InitState(13);
+		string jelly = openBoard(8, 8).Replace('.', '1');
+		ShuffleMatch3Core core = startGame(LevelInfo.createFromJSON("{\"moves\":30,\"colors\":5,\"table\":" + openBoard(8, 8)
+			+ ",\"jelly\":" + jelly + ",\"tasks\":[{\"type\":\"Jelly\",\"count\":1000}]}"));
+
+		// Each jelly cleared scores 20; 64 of them are on the board.
+		for (int i = 0; i < 20 && core.game_status.score <= 150; i++)
+			Assert.True(core.swipe.swipe(core.findMoves.moves[0].swipe, core.findMoves.moves[0].to));
+
+		Assert.True(core.game_status.score > 150, "score " + core.game_status.score);
+	}
+
+	[Fact]
 	public void Swipe_ThatMatchesNothing_IsUndoneWithoutUsingAMove()
 	{
 		UnityEngine.Random.InitState(11);
