@@ -63,7 +63,7 @@ public class LevelTutorial_taskShell : LevelTutorial
 
     private void step2()
     {
-        tutorial_status.startTutorial();
+        tutorial_status.moveToStep(2);
 
         TutorialConfig tutorial_config = new TutorialConfig();
         tutorial_config.hintPosition = TutorialHintPosition.Center;

@@ -57,9 +57,6 @@ public class StartingBoosters_Tutorial
                 blockGUI.blockLayer(pop_up.gameObject);
                 blockGUI.ignoreLayer(target.gameObject);
 
-                // Clearing callback here means the caller's callback is never called after the
-                // popup opens.
-                callback = null;
                 var target_pos = LevelTutorial.getCenterPosition(scene, target.gameObject);
 
                 var tutorial_text = BoosterManager.Instance.getBoosterDescription(booster).description;
